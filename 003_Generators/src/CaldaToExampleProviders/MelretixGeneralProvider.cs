@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Fensanix.Foundation;
+using Fensanix.Foundation.Diagnostics;
+using Fensanix.Foundation.Data;
+using Fensanix.Foundation.Data.Sbo;
+using Fensanix.Foundation.Data.Sbo.BusinessObjects;
+using Fensanix.Foundation.Data.Sbo.Providers;
+using Fensanix.Foundation.Data.Sbo.Providers.Generics;
+using Fensanix.Foundation.Convertors;
+using CaldaToExample.Generators;
+using CaldaToExample.Generators.ExampleController;
+
+namespace CaldaToExample.Providers
+{
+    public class MelretixGeneralProvider: SboProvider
+    {
+        #region variables
+        static readonly ILog s_log = LogProvider.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+        private static Type s_melretixExampleControllerType = null;
+        #endregion variables
+
+        #region constructors
+        public MelretixGeneralProvider(): base()
+        {
+        }
+
+        public MelretixGeneralProvider(PmxDbConnection conn)
+        {
+            Connection = conn;
+        }
+        #endregion constructors
+
+        #region methods
+
+        public IMelretixExampleController GetMelretixExampleController()
+        {
+            if (s_melretixExampleControllerType == null)
+            {
+                lock (this)
+                {
+                    if (s_melretixExampleControllerType == null)
+                    {
+                        PmxPropertyProvider propertyProvider = new PmxPropertyProvider(this.Connection);
+                        PmxProperty propertyMelretixExampleController = propertyProvider.GetBO(MelretixPropertyCodes.MELRETIX_EXAMPLE_CONTROLLER);
+                        PmxExtensionProvider extensionProvider = new PmxExtensionProvider(this.Connection);
+
+                        using (PmxExtension melretixExampleControllerExtension = extensionProvider.GetBO(propertyMelretixExampleController.ExtensionCode))
+                        {
+                            if (melretixExampleControllerExtension != null)
+                            {
+                                string cusMelretixExampleControllerType = melretixExampleControllerExtension.Type;
+                                s_melretixExampleControllerType = Type.GetType(cusMelretixExampleControllerType);
+
+                                if (s_melretixExampleControllerType == null)
+                                {
+                                    s_log.ErrorFormat("The controller of type '{0}' can NOT be found.", cusMelretixExampleControllerType);
+                                }
+                            }
+                            else
+                            {
+                                s_log.ErrorFormat("No controller is set.");
+                            }
+                        }
+                    }
+                }
+            }
+
+            if (s_melretixExampleControllerType != null)
+            {
+                IMelretixExampleController demexc = (IMelretixExampleController)Activator.CreateInstance(s_melretixExampleControllerType);
+                demexc.Connection = this.Connection;
+                return demexc;
+            }
+
+            return null;
+        }
+
+        public Dictionary<string, PmxParameterValue> GetParametersMelretixExampleController()
+        {
+            PmxParameterValueProvider parameterValueProvider = new PmxParameterValueProvider(this.Connection);
+            return parameterValueProvider.GetParameterValuesAsDictionary(MelretixPropertyCodes.MELRETIX_EXAMPLE_CONTROLLER, true, true);
+        }
+
+        public void TestMethod(int key)
+        {
+            IMelretixExampleController dController = this.GetMelretixExampleController();
+            Dictionary<string, PmxParameterValue> dControllerParams = this.GetParametersMelretixExampleController();
+
+            if (dController != null && dControllerParams != null)
+            {
+                dController.TestMethod(dControllerParams, key);
+            }
+        }
+        #endregion methods
+    }
+}

@@ -1,0 +1,5 @@
+namespace CaldaToExample.Generators {
+	public class MelretixExtensionTypeCodes {
+		public const string IDEMEXAMPLECONTROLLER = "DEMCONTR";
+    }
+}
