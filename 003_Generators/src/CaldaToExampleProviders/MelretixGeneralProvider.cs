@@ -7,7 +7,6 @@ using Fensanix.Foundation.Data;
 using Fensanix.Foundation.Data.Sbo;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects;
 using Fensanix.Foundation.Data.Sbo.Providers;
-using Fensanix.Foundation.Data.Sbo.Providers.Generics;
 using Fensanix.Foundation.Convertors;
 using CaldaToExample.Generators;
 using CaldaToExample.Generators.ExampleController;
