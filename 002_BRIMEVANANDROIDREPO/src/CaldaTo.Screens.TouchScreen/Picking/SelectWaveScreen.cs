@@ -7,10 +7,7 @@ using System.Windows.Forms;
 using CaldaTo.Screens.Interfaces.Picking;
 using Fensanix.Foundation;
 using Fensanix.Foundation.Barcode;
-using Fensanix.Foundation.Config;
 using Fensanix.Foundation.Diagnostics;
-using Fensanix.Foundation.Errors;
-using Fensanix.Foundation.GS1;
 using Fensanix.Foundation.SlimScreen.Interfaces.Definitions;
 using Fensanix.Foundation.SlimScreen.WinGui;
 using Fensanix.Foundation.SlimScreen.WinGui.TouchScreen;
@@ -191,7 +188,7 @@ namespace CaldaTo.Screens.TouchScreen.Picking
         /// <param name="e">detailed information about the event, including the pressed key</param>
         public override void InterceptKeyPress(System.Windows.Forms.KeyPressEventArgs e)
         {
-            Validate.IsNotNull(e, "e");
+            Fensanix.Foundation.Validate.IsNotNull(e, "e");
 
             if (m_txtWave.Focused)
             {
