@@ -1,19 +1,10 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using Fensanix.Foundation.API;
 using Fensanix.Foundation.Data;
-using Fensanix.Foundation.Global.Helpers;
 using Fensanix.Foundation.SlimScreen.Interfaces;
-using Fensanix.Foundation.SlimScreen.Interfaces.Hardware;
-using Fensanix.Foundation.SlimScreen.Interfaces.ProcessStep;
 using Fensanix.Foundation.Wwf;
-using Fensanix.Foundation.SlimScreen.Interfaces.Wwf;
-using Fensanix.Foundation.Sbo.Global.BusinessEnums;
 using Fensanix.Foundation.SlimScreen.Interfaces.Definitions;
-using Fensanix.Foundation.SlimScreen.Interfaces.DataObjects;
-using Fensanix.Foundation.SlimScreen.Interfaces.Extensions;
-using Fensanix.Foundation.SlimScreen.Interfaces.WF;
 using Fensanix.Foundation.Workflows;
 using Fensanix.Sbo.Logex.Data;
 

@@ -6,15 +6,12 @@ using nol = Fensanix.Sbo.Logex.Data.DataObjects;
 using cpf = Fensanix.Foundation;
 using bas = Fensanix.Foundation.Data;
 using pmn = Fensanix.Sbo.Logex.Data.BusinessObjects;
-using blp = Fensanix.Sbo.Logex.Data.Repositories;
 using prd = Fensanix.Foundation.Data.Sbo;
 using lmg = Fensanix.Foundation.SlimScreen;
 using System.Resources;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using wco = Fensanix.Foundation.Workflows;
-using bar = Fensanix.Foundation.Barcode;
-using gos = Fensanix.Foundation.GS1;
 
 namespace Fensanix.Sbo.Logex.WorkflowScripts
 {

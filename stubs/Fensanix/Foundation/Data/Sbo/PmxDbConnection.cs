@@ -9,7 +9,7 @@ namespace Fensanix.Foundation.Data.Sbo
     /// <summary>
     /// A connection to the company database.
     /// </summary>
-    public class PmxDbConnection : IDisposable
+    public partial class PmxDbConnection : IDisposable
     {
         private readonly SqliteConnection m_connection;
 

@@ -17,7 +17,7 @@ using Fensanix.Foundation.Workflows.Parameters;
 using Fensanix.Foundation.SlimScreen;
 using Fensanix.Foundation.SlimScreen.Interfaces;
 using Fensanix.Foundation.SlimScreen.Interfaces.Definitions;
-using Fensanix.Foundation.SlimScreen.Interfaces.Picking;
+using CaldaTo.Screens.Interfaces.Picking;
 using Fensanix.Foundation.SlimScreen.WinGui;
 
 ////Add this using for support of LocalServices of PmxSboConnector in workflows
@@ -33,86 +33,30 @@ using Fensanix.Foundation.Data.Sbo.BusinessObjects;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects.Convertors;
 using Fensanix.Foundation.Data.Sbo.Utilities;
 using Fensanix.Foundation.Data.SqlClient;
-using Fensanix.Foundation.Data.SqlClient.BusinessObjects;
 using Fensanix.Foundation.Data.Sbo.Providers;
 using Fensanix.Foundation.Data.Sbo.Providers.Localization;
 ////Fensanix.Sbo.Logex.Data
 using Fensanix.Sbo.Logex.Data;
-using Fensanix.Sbo.Logex.Data.Localizations;
 using Fensanix.Sbo.Logex.Data.BusinessObjects;
-using Fensanix.Sbo.Logex.Data.SboProviders;
-using Fensanix.Sbo.Logex.Data.SqlProviders;
 using Fensanix.Sbo.Logex.Data.Providers;
-using Fensanix.Sbo.Logex.Data.Functions;
-using Fensanix.Sbo.Logex.Data.Functions.LoadingPlanning;
-using Fensanix.Sbo.Logex.Data.Functions.PickingManagement;
 using Fensanix.Sbo.Logex.Data.DataObjects;
 
 using CaldaTo.Screens.Interfaces;
 using CaldaTo.Screens.Interfaces.Packing;
 
-using SAPbouiCOM;
 using SAPbobsCOM;
 
 namespace Fensanix.Sbo.Logex.WorkflowScripts
 {
-    public class WorkflowScript_MelretixExampleScript : WorkflowInstanceScriptBase
+    public partial class WorkflowScript_MelretixExampleScript : WorkflowInstanceScriptBase
     {
         private static readonly ILog s_log = LogProvider.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         ////Define binders which will provide access to parameters passed to this workflow script
         ////The DataContractIdentifier (DCI) for machine instances is <Name>; for subflows it is <PhoneApliaceName>-<Name>
-        public ReadOnlyBinder<CultureInfo> DefaultCultureInfo;
-        public ReadOnlyBinder<PmxOseCompany> PmxOseCompany;
 
         public ReadOnlyBinder<bool> ExampleReadOnlyBinder;
 
-        private WorkflowInstanceBase m_enterQuantitySubFlow;
-        protected bool m_subFlowBackRequested;
-        protected Collection<string> m_subFlowListOfSerialNumbers;
-        protected double m_subFlowQuantity;
-
-        private WorkflowInstanceBase m_printItemLabelFlow;
-        private string m_printItemLabelFlow_LocationCode;
-        private string m_printItemLabelFlow_NeededItemCode;
-        private string m_printItemLabelFlow_NeededPackagingType;
-        private int? m_printItemLabelFlow_NeededQuantityByPackagingType;
-        private string m_printItemLabelFlow_NeededBatchNumber;
-        private string m_printItemLabelFlow_NeededBatchNumber2;
-        private DateTime? m_printItemLabelFlow_NeededBestBeforeDate;
-        private int? m_printItemLabelFlow_NeededNrOfLabels;
-        private double? m_printItemLabelFlow_EnteredQuantity;
-        private bool m_printItemLabelFlow_BackRequested = false;
-
-        private WorkflowInstanceBase m_enterBatchAttributesFlow;
-        protected Collection<ItemTransactionalBatchAttributeInfo> m_enterBatchAttributesFlow_ListOfBatchAttributes;
-
-        private WorkflowInstanceBase m_enterQualityValuesFlow;
-        protected Collection<QualityValueInfo> m_enterQualityValuesFlow_ListOfQualityValues;
-
-        #region local properties
-
-        private CultureInfo current_DefaultCultureInfo
-        {
-            get
-            {
-                return this.DefaultCultureInfo.Get();
-            }
-        }
-
-        private PmxOseCompany currentPmxOseCompany
-        {
-            get
-            {
-                return this.PmxOseCompany.Get();
-            }
-        }
-        #endregion
-
-        public WorkflowScript_MelretixExampleScript(WorkflowInstanceBase parent, WorkflowInstanceFactory factory)
-            : base(parent, factory)
-        {
-        }
 
         protected override void Execute()
         {
@@ -203,7 +147,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
             DataSet dsWave = sboProvider.RunView(false, null, null, sql);
 
             #region screen
-            session.ShowScreen(typeof(ISelectWaveScreen), DefaultCultureInfo.Get(), WorkflowInstanceBase.BuildParamCollection("InitialErrorKey", error, "TitleKey", "MSG_TITLE_SELECT_PICKLIST", "WaveDS", dsWave));
+            session.ShowScreen(typeof(ISelectWaveScreenMelretix), DefaultCultureInfo.Get(), WorkflowInstanceBase.BuildParamCollection("InitialErrorKey", error, "TitleKey", "MSG_TITLE_SELECT_PICKLIST", "WaveDS", dsWave));
 
             message = this.WaitForMessage();
             #endregion
@@ -393,7 +337,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
 
         ////Use this format to define build queries for methods in workflows
         ////These queries can (if needed) be transferred to SQL or other providers in order to execute DB actions
-        internal static class BuildQuery
+        internal static partial class BuildQuery
         {
             private static SboBooleanConvertor m_sboBooleanConvertor = null;
 

@@ -1,0 +1,78 @@
+// Stand-in for the WMS database tool and its query builder: SQL text for the stand-in's SQLite database.
+using System.Text;
+
+namespace Fensanix.Foundation.Data.DbClient.Definitions
+{
+    /// <summary>Query builder flags.</summary>
+    public enum QBF
+    {
+        None = 0,
+        CheckParenthesisOpen = 1,
+        CheckParenthesisClose = 2,
+    }
+}
+
+namespace Fensanix.Foundation.Data.DbClient
+{
+    using Fensanix.Foundation.Data.DbClient.Definitions;
+
+    /// <summary>The database's tool: hands out query builders for its SQL dialect.</summary>
+    public partial class DbTool
+    {
+        public QueryBuilder GetQueryBuilder()
+        {
+            return new QueryBuilder();
+        }
+    }
+
+    /// <summary>
+    /// Builds one SQL text; the helpers that write into a <see cref="StringBuilder"/> write into its text.
+    /// </summary>
+    public partial class QueryBuilder
+    {
+        private readonly StringBuilder m_text = new StringBuilder();
+        private QBF m_flags;
+
+        /// <summary>The name of the database's null test function.</summary>
+        public string IFNULL
+        {
+            get { return "IFNULL"; }
+        }
+
+        public void Append(string text)
+        {
+            m_text.Append(text);
+        }
+
+        public void AppendFormat(string format, params object[] args)
+        {
+            m_text.AppendFormat(format, args);
+        }
+
+        public string AsIdentifier(string name)
+        {
+            return "[" + name + "]";
+        }
+
+        public string AsIdentifier(string table, string column)
+        {
+            return AsIdentifier(table) + "." + AsIdentifier(column);
+        }
+
+        /// <summary>Sets the builder's flags.</summary>
+        public void Flags(QBF flags)
+        {
+            m_flags = flags;
+        }
+
+        public override string ToString()
+        {
+            return m_text.ToString();
+        }
+
+        public static implicit operator StringBuilder(QueryBuilder builder)
+        {
+            return builder.m_text;
+        }
+    }
+}
