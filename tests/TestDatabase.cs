@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using Fensanix.Foundation.Data.Sbo;
 
+// The controller provider caches its type for the process: tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Enterprise.Tests
 {
     /// <summary>A new company database from the stand-in's schema, in a file of its own.</summary>
