@@ -57,7 +57,7 @@ namespace Fensanix.Host
         public static ISessionDevice CreateDevice(PmxDbConnection connection)
         {
             var localizations = new PmxLocalizationKeyProvider(connection);
-            return new ConsoleDevice(key => localizations.GetLocalization(key, Culture), Console.In, Console.Out);
+            return new WindowDevice((key, culture) => localizations.GetLocalization(key, culture), new ConsoleDevice(key => localizations.GetLocalization(key, Culture), Console.In, Console.Out), typeof(CaldaTo.Screens.PocketSize.ShowMessageMelretixScreen).Assembly, typeof(CaldaTo.Screens.TouchScreen.Picking.SelectWaveScreen).Assembly);
         }
 
         private static void RunScript(string name)

@@ -68,7 +68,7 @@ namespace Fensanix.Host
                     }
                 }
 
-                var toolBar = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 48, FlowDirection = FlowDirection.RightToLeft };
+                var toolBar = new ToolStrip { Dock = DockStyle.Bottom, AutoSize = false, Height = 48, GripStyle = ToolStripGripStyle.Hidden, ShowItemToolTips = false };
                 window.Text = screenInterface.Name;
                 window.ClientSize = new Size(screen.Width, screen.Height + toolBar.Height);
                 window.KeyPreview = true;
@@ -88,13 +88,12 @@ namespace Fensanix.Host
         }
 
         /// <summary>A button for each toolbar button that the screen enabled (it may enable them as it loads).</summary>
-        private static void AddToolBarButtons(Control toolBar, ScreenControl screen)
+        private static void AddToolBarButtons(ToolStrip toolBar, ScreenControl screen)
         {
             foreach (ToolBarButtons button in s_toolBarButtons.Where(b => (screen.EnabledToolBarButtons & b) != 0))
             {
-                var control = new Button { Text = button == ToolBarButtons.ConfirmForward ? "Forward" : button == ToolBarButtons.ManualRefresh ? "Refresh" : "Back", Name = button.ToString(), AutoSize = true, TabStop = false };
-                control.Click += (sender, e) => screen.ToolBarButtonClicked(button);
-                toolBar.Controls.Add(control);
+                string text = button == ToolBarButtons.ConfirmForward ? "Forward" : button == ToolBarButtons.ManualRefresh ? "Refresh" : "Back";
+                toolBar.Items.Add(new ToolStripButton(text, null, (sender, e) => screen.ToolBarButtonClicked(button), button.ToString()) { Alignment = ToolStripItemAlignment.Right });
             }
         }
 

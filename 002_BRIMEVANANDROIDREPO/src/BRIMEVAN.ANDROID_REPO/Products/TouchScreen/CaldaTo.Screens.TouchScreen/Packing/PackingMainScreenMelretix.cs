@@ -139,6 +139,7 @@ namespace CaldaTo.Screens.TouchScreen.Packing
             m_header.Location = new Point(32, 96);
             m_header.Name = "m_header";
             m_header.SSCCLabelText = "SSCC:";
+            m_dgPackingData.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
             m_dgPackingData.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             m_dgPackingData.Font = new Font(FontFamily.GenericSansSerif, 16F, GraphicsUnit.Pixel);
             m_dgPackingData.Location = new Point(0, 240);
