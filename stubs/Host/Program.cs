@@ -24,6 +24,7 @@ namespace Fensanix.Host
             log4net.Config.BasicConfigurator.Configure(new log4net.Appender.ConsoleAppender { Threshold = log4net.Core.Level.Warn, Layout = new log4net.Layout.SimpleLayout() });
             switch (args.Length > 0 ? args[0] : null)
             {
+                case "wwf": return WwfStart.Run();
                 case "script":
                     if (args.Length == 2)
                     {
