@@ -14,7 +14,6 @@ namespace System.Workflow.ComponentModel
     [Flags]
     public enum DependencyPropertyOptions
     {
-        Default = 1,
         ReadOnly = 2,
         Metadata = 8
     }
@@ -399,7 +398,6 @@ namespace System.Workflow.ComponentModel.Compiler
     [Flags]
     public enum AccessTypes
     {
-        Read = 1,
-        Write = 2
+        Read = 1
     }
 }
