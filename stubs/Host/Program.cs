@@ -33,7 +33,7 @@ namespace Fensanix.Host
                     }
                     break;
             }
-            Console.Error.WriteLine("Usage: Host script NAME");
+            Console.Error.WriteLine("Usage: Host script NAME | Host wwf");
             return 2;
         }
 
