@@ -7,32 +7,17 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
 	using System.Globalization;
 	using System.Linq;
 	using System.Text;
-	using System.Windows.Forms;
-	using System.Windows.Controls;
-	using System.Workflow.Activities;
-	using System.Workflow.ComponentModel;
-	using System.Workflow.ComponentModel.Compiler;
-	using System.Workflow.ComponentModel.Serialization;
-	using System.Workflow.Activities.Rules;
 	using Fensanix.Foundation;
-	using Fensanix.Foundation.Alt;
 	using Fensanix.Foundation.Barcode;
 	using Fensanix.Foundation.Data;
-	using Fensanix.Foundation.FormComponents;
 	using Fensanix.Foundation.GS1;
-	using Fensanix.Foundation.Localization;
 	using Fensanix.Foundation.Wwf;
 	using Fensanix.Foundation.Wwf.Sbo;
 	using Fensanix.Foundation.Data.DbClient;
-	using Fensanix.Foundation.Data.Exceptions;
 	using Fensanix.Foundation.Data.SqlClient;
 	using Fensanix.Foundation.SlimScreen.Interfaces;
 	using Fensanix.Foundation.SlimScreen.Interfaces.Definitions;
-	using Fensanix.Foundation.SlimScreen.Interfaces.Definitions.KnownSmallControls;
-	using Fensanix.Foundation.Serials.Common;
 	using Fensanix.Foundation.Workflows;
-	using Fensanix.Sbo.Logex.Data.WorkflowScriptsData;
-	using Fensanix.Sbo.Logex.Data.DataSets;
 	
     #endregion
 	

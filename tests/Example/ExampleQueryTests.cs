@@ -26,8 +26,8 @@ namespace Enterprise.Tests.Example
         {
             var conn = TestDatabase.Create("sample.sql");
             conn.ExecuteNonQuery(@"INSERT INTO OUSR VALUES (2, 'other');
-                INSERT INTO PMX_OSEL VALUES ('FARLOC', 'WH02');
-                INSERT INTO PMX_WAVE VALUES (2, 'Locked by other', '2026-12-09', 1, 'N', 'N', 2), (3, 'Later priority', '2026-12-01', 5, 'N', 'N', NULL), (4, 'Other warehouse', '2026-12-01', 1, 'N', 'N', NULL);
+                INSERT INTO PMX_OSEL (Code, PmxWhsCode) VALUES ('FARLOC', 'WH02');
+                INSERT INTO PMX_WAVE (InternalKey, Description, DueDate, Priority, SameDelivery, ItemLabelsPrinted, LockedBy) VALUES (2, 'Locked by other', '2026-12-09', 1, 'N', 'N', 2), (3, 'Later priority', '2026-12-01', 5, 'N', 'N', NULL), (4, 'Other warehouse', '2026-12-01', 1, 'N', 'N', NULL);
                 INSERT INTO PMX_PLHE (DocEntry, WaveKey, DestStorLocCode, PickListStatus, DocStatus, PickListType, IsCustomerCollect, PickObjType) VALUES
                   (2, 2, 'PICKLOC', 'R', 'O', 'PICK', 'N', 'Sales'), (3, 3, 'PICKLOC', 'N', 'O', 'BULK', 'N', 'Sales'), (4, 4, 'FARLOC', 'R', 'O', 'PICK', 'N', 'Sales');
                 INSERT INTO PMX_PLLI (DocEntry, LineNum, BaseType, BaseEntry, BaseLine, ItemCode, PickListLineStatus, InvLockLevel) VALUES
@@ -47,7 +47,7 @@ namespace Enterprise.Tests.Example
             var conn = TestDatabase.Create("sample.sql");
             conn.ExecuteNonQuery(@"INSERT INTO OITM (ItemCode, ItemName, InvntItem) VALUES ('SERVICE', 'Assembly', 'N');
                 INSERT INTO PMX_PLLI (DocEntry, LineNum, BaseType, BaseEntry, BaseLine, ItemCode, PickListLineStatus, QtyPicked, QtyPacked) VALUES (1, 2, 'PMX_PLPH', 1, 2, 'SERVICE', 'P', 4, 1);
-                INSERT INTO PMX_PLPL VALUES (1, 2, '17', 1, 2);");
+                INSERT INTO PMX_PLPL (DocEntry, LineNum, BaseType, BaseEntry, BaseLine) VALUES (1, 2, '17', 1, 2);");
             var locations = location == null ? null : new Collection<string> { location };
             string sql = Query.GetPackingDataForNormalPacking(locations, cardCode, null, null, cardCode == null ? null : "Customer 1", null, new DbTool());
             DataTable rows = conn.ExecuteDataSet(sql).Tables[0];
@@ -66,8 +66,8 @@ namespace Enterprise.Tests.Example
         public void DocksOfTheWarehouseOrDevice(bool? isLoading, bool? isUnloading, string warehouse, string device, string expected)
         {
             var conn = TestDatabase.Create("sample.sql");
-            conn.ExecuteNonQuery(@"INSERT INTO PMX_OSEL VALUES ('DOCK02', 'WH01'), ('DOCK03', 'WH01');
-                INSERT INTO PMX_OSSL VALUES ('DOCK02', 'Y'), ('DOCK03', 'N');
+            conn.ExecuteNonQuery(@"INSERT INTO PMX_OSEL (Code, PmxWhsCode) VALUES ('DOCK02', 'WH01'), ('DOCK03', 'WH01');
+                INSERT INTO PMX_OSSL (Code, IsActive) VALUES ('DOCK02', 'Y'), ('DOCK03', 'N');
                 INSERT INTO PMX_OSDO VALUES ('DOCK02', 'Dock 2', 'N', 'Y'), ('DOCK03', 'Dock 3', 'Y', 'Y');");
             string sql = Query.GetCodeNameDockOrderByName(isLoading, isUnloading, true, warehouse, device);
             Assert.Equal(expected, string.Join(",", Column(conn, sql, "Code")));
@@ -77,8 +77,8 @@ namespace Enterprise.Tests.Example
         public void ContainersOfOpenConfirmedPurchaseOrdersInTransit()
         {
             var conn = TestDatabase.Create("sample.sql");
-            conn.ExecuteNonQuery(@"INSERT INTO OPOR VALUES (1, 'Y'), (2, 'N');
-                INSERT INTO POR1 VALUES (1, 0, '22', 'ITEM01', 'O'), (1, 1, '22', 'ITEM02', 'C'), (2, 0, '22', 'ITEM01', 'O');
+            conn.ExecuteNonQuery(@"INSERT INTO OPOR (DocEntry, Confirmed) VALUES (1, 'Y'), (2, 'N');
+                INSERT INTO POR1 (DocEntry, LineNum, ObjType, ItemCode, LineStatus) VALUES (1, 0, '22', 'ITEM01', 'O'), (1, 1, '22', 'ITEM02', 'C'), (2, 0, '22', 'ITEM01', 'O');
                 INSERT INTO PMX_COHE VALUES (1, 'CONT1', 'In transit', '2026-12-20', '22', 'T'), (2, 'CONT2', 'Closed line', '2026-12-01', '22', 'T'),
                   (3, 'CONT3', 'Unconfirmed', '2026-12-01', '22', 'T'), (4, 'CONT4', 'Arrived', '2026-12-01', '22', 'A');
                 INSERT INTO PMX_COLI VALUES (1, '22', 1, 0), (2, '22', 1, 1), (3, '22', 2, 0), (4, '22', 1, 0);");
@@ -102,7 +102,7 @@ namespace Enterprise.Tests.Example
         public void SuppliersByName()
         {
             var conn = TestDatabase.Create("sample.sql");
-            conn.ExecuteNonQuery("INSERT INTO OCRD VALUES ('S2', 'Zeta supplies', 'S'), ('S1', 'Alpha supplies', 'S'), ('C1', 'A customer', 'C');");
+            conn.ExecuteNonQuery("INSERT INTO OCRD (CardCode, CardName, CardType) VALUES ('S2', 'Zeta supplies', 'S'), ('S1', 'Alpha supplies', 'S'), ('C1', 'A customer', 'C');");
             Assert.Equal(new[] { "S1", "S2" }, Column(conn, Query.GetSuppliersOrderByName(), "SupplierCode"));
         }
     }

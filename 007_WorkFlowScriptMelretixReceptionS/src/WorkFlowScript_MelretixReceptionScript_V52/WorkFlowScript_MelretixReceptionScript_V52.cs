@@ -5,33 +5,21 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using Fensanix.Foundation;
 using Fensanix.Foundation.Barcode;
 using Fensanix.Foundation.Classes;
 using Fensanix.Foundation.Data;
 using Fensanix.Foundation.Data.Sbo;
 using Fensanix.Foundation.Data.Sbo.BusinessObjects;
 using Fensanix.Foundation.Data.Sbo.DataObjects;
-using Fensanix.Foundation.Data.Sbo.Definitions.KnownPermissions;
+using Fensanix.Foundation.Data.Sbo.Providers;
 using Fensanix.Foundation.Diagnostics;
 using Fensanix.Foundation.GS1;
 using Fensanix.Foundation.Messages;
 using Fensanix.Foundation.SlimScreen;
-using Fensanix.Foundation.SlimScreen.Data;
-using Fensanix.Foundation.SlimScreen.Definitions.DataObjects;
-using Fensanix.Foundation.SlimScreen.Definitions.Localization.Nodes;
-using Fensanix.Foundation.SlimScreen.Definitions.Messages;
 using Fensanix.Foundation.SlimScreen.Interfaces;
-using Fensanix.Foundation.SlimScreen.Interfaces.Data;
-using Fensanix.Foundation.SlimScreen.Interfaces.Definitions.DataObjects;
-using Fensanix.Foundation.SlimScreen.Interfaces.Definitions.KnownDataSets;
-using Fensanix.Foundation.SlimScreen.Interfaces.Definitions.Localization;
+using Fensanix.Foundation.SlimScreen.Interfaces.Definitions;
 using Fensanix.Foundation.SlimScreen.Interfaces.Reception;
-using Fensanix.Foundation.SlimScreen.Interfaces.Reception.Actions;
-using Fensanix.Foundation.SlimScreen.Interfaces.Reception.DataObjects;
-using Fensanix.Foundation.SlimScreen.Interfaces.ReceptionCorrection;
-using Fensanix.Foundation.SlimScreen.Interfaces.Scanning;
-using Fensanix.Foundation.SlimScreen.Interfaces.Settings;
-using Fensanix.Foundation.SlimScreen.Settings;
 using Fensanix.Foundation.Utilities;
 using Fensanix.Foundation.Wwf.Sbo.LocalServices;
 using Fensanix.Foundation.Workflows;
@@ -39,7 +27,6 @@ using Fensanix.Foundation.Workflows.Parameters;
 using Fensanix.Sbo.Logex.Data;
 using Fensanix.Sbo.Logex.Data.BusinessObjects;
 using Fensanix.Sbo.Logex.Data.DataObjects;
-using Fensanix.Sbo.Logex.Data.Definitions.KnownDbTables;
 using Fensanix.Sbo.Logex.Data.Providers;
 
 //Fensanix.Sbo.Logex.WorkflowScripts.WorkflowScript_MelretixReceptionScript
@@ -95,7 +82,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
                 {
                     if (purchaseOrderDataSet.Tables[0].Rows.Count > 0)
                     {
-                        session.ShowScreen(typeof(ISelectPOScreen), DefaultCultureInfo.Get(), BuildParamCollection("InitialErrorKey", lastError, Definitions.KnownScreenParameters.TitleKey, "MSG_TITLE_SELECT_RECEIVED_PO_FOR_CROSS_DOCKING", Definitions.KnownScreenParameters.POs, purchaseOrderDataSet));
+                        session.ShowScreen(typeof(ISelectPOScreen), DefaultCultureInfo.Get(), BuildParamCollection("InitialErrorKey", lastError, KnownScreenParameters.TitleKey, "MSG_TITLE_SELECT_RECEIVED_PO_FOR_CROSS_DOCKING", KnownScreenParameters.POs, purchaseOrderDataSet));
                         
                         lastError = null;
                         Message screenResult = WaitForMessage();
@@ -119,7 +106,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
                     return true;
                 }
 
-                session.ShowScreen(typeof(IShowMessageScreen), DefaultCultureInfo.Get(), BuildParamCollection(IShowMessageScreen.MessageKey, "MSG_PROCESSING_CROSS_DOCKING"));
+                session.ShowScreen(typeof(IShowMessageScreen), DefaultCultureInfo.Get(), BuildParamCollection(nameof(IShowMessageScreen.MessageKey), "MSG_PROCESSING_CROSS_DOCKING"));
 
                 DataRow[] poData = purchaseOrderDataSet.Tables[0].Select(KnownDataSets.PurchaseOrderDataSet.Columns.PO_ID.Name + " = " + purchaseOrderToCrossDock.Value.ToString());
                 int salesOrderDocEntry = Convert.ToInt32(poData[0]["ORDR_DocEntry"]);
@@ -141,11 +128,11 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
                                   return null;
                               }
 
-                              Definitions.KnownDocumentMarkModes batchSelectMarkMode = GetSelBatchNumberMarkMode();
+                              KnownDocumentMarkModes batchSelectMarkMode = GetSelBatchNumberMarkMode();
                               Collection<PmxPair<int, WaveMovementResult>> movementResults = documentProvider.GenerateCrossDockingPutAwayMoveOrders(lines, new DocumentRef(salesOrderDocEntry), new DocumentRef(purchaseOrderToCrossDock.Value), batchSelectMarkMode, whsInfo.WhsCode, purchaseOrderToCrossDock.Value, ModuleGlobals.Priority);
                               WaveMovementResult waveMovementResult = movementResults[0].Second;
 
-                              bool selectManualInputBatches = batchSelectMarkMode == Definitions.KnownDocumentMarkModes.Manual;
+                              bool selectManualInputBatches = batchSelectMarkMode == KnownDocumentMarkModes.Manual;
 
                               Collection<PmxOsePickListDetailLine> selBatchLines = null;
                               if (selectManualInputBatches)
@@ -170,16 +157,16 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
                                   PmxWaveProvider waveProvider = new PmxWaveProvider(conn.SboConnection);
                                   Collection<PmxPair<string, double>> selectedBatches = waveProvider.SelectWaveBatches(waveMovementResult.WaveKey, selBatchLines);
 
-                                  Collection<DocumentRef> waveMoveOrderRefColl = new Collection<DocumentRef>(waveProvider.GetWaveMovementDocuments(waveMovementResult.WaveKey, Definitions.KnownMoveTypes.Transfer));
+                                  Collection<DocumentRef> waveMoveOrderRefColl = new Collection<DocumentRef>(waveProvider.GetWaveMovementDocuments(waveMovementResult.WaveKey, KnownMoveTypes.Transfer));
                                   waveProvider.GenerateWavePutAwayOrder(waveMovementResult.WaveKey, ModuleGlobals.Priority.Sequence, null, false, waveMoveOrderRefColl[0].DocumentNumber);
                               }
 
-                              if (wave.WaveType == Definitions.KnownWaveTypes.SalesOrder)
+                              if (wave.WaveType == KnownWaveTypes.SalesOrder)
                               {
                                   PmxWaveProvider waveProvider = new PmxWaveProvider(conn.SboConnection);
                                   waveProvider.AssignSalesOrders(waveMovementResult.WaveKey, new Collection<DocumentRef>(new DocumentRef[] { new DocumentRef(salesOrderDocEntry) }));
                               }
-                              if (wave.WaveType == Definitions.KnownWaveTypes.SupplierGoodsIssue)
+                              if (wave.WaveType == KnownWaveTypes.SupplierGoodsIssue)
                               {
                                   PmxWaveProvider waveProvider = new PmxWaveProvider(conn.SboConnection);
                                   waveProvider.AssignSupplierGoodsIssues(waveMovementResult.WaveKey, new Collection<DocumentRef>(new DocumentRef[] { new DocumentRef(salesOrderDocEntry) }));
@@ -195,15 +182,15 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
 
                         if (!(e is FensanixException && ((FensanixException)e).Error != null))
                         {
-                            session.ShowScreen(typeof(IShowMessageScreen), DefaultCultureInfo.Get(), BuildParamCollection(IShowMessageScreen.MessageKey, ExceptionHelper.Format(e, DefaultCultureInfo), IShowMessageScreen.NoTranslationOfMessageKey, true, IShowMessageScreen.IsError, true, IShowMessageScreen.ShowButton, true));
+                            session.ShowScreen(typeof(IShowMessageScreen), DefaultCultureInfo.Get(), BuildParamCollection(nameof(IShowMessageScreen.MessageKey), ExceptionHelper.Format(e, DefaultCultureInfo), nameof(IShowMessageScreen.NoTranslationOfMessageKey), true, nameof(IShowMessageScreen.IsError), true, nameof(IShowMessageScreen.ShowButton), true));
                             WaitForMessage();
                         }
                         else
                         {
-                            session.ShowScreen(typeof(IShowMessageScreen), DefaultCultureInfo.Get(), BuildParamCollection(IShowMessageScreen.PmxError, ((FensanixException)e).Error, IShowMessageScreen.ShowButton, true));
+                            session.ShowScreen(typeof(IShowMessageScreen), DefaultCultureInfo.Get(), BuildParamCollection(nameof(IShowMessageScreen.PmxError), ((FensanixException)e).Error, nameof(IShowMessageScreen.ShowButton), true));
                             WaitForMessage();
                         }
-                        session.ShowScreen(typeof(IDecisionScreen), DefaultCultureInfo.Get(), BuildParamCollection(Definitions.KnownScreenParameters.TitleKey, "MSG_TITLE_RETRY_UPDATE", IDecisionScreen.MessageKey, "MSG_QUESTION_AN_ERROR_OCCURED_WANT_RETRY"));
+                        session.ShowScreen(typeof(IDecisionScreen), DefaultCultureInfo.Get(), BuildParamCollection(KnownScreenParameters.TitleKey, "MSG_TITLE_RETRY_UPDATE", nameof(IDecisionScreen.MessageKey), "MSG_QUESTION_AN_ERROR_OCCURED_WANT_RETRY"));
                         
                         Message screenResult = WaitForMessage();
                         if (screenResult.Name.ToLower().EndsWith(".yes"))

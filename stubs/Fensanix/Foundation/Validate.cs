@@ -22,7 +22,7 @@ namespace Fensanix.Foundation
         }
     }
 
-    public class FensanixException : Exception
+    public partial class FensanixException : Exception
     {
         public FensanixException(string message) : base(message)
         {

@@ -8,26 +8,16 @@ using Fensanix.Foundation;
 using Fensanix.Foundation.Data;
 using Fensanix.Foundation.Workflows;
 using Fensanix.Foundation.Workflows.Parameters;
-using Fensanix.Foundation.Workflows.Termos;
 using Fensanix.Foundation.Barcode;
 using Fensanix.Foundation.Wwf;
 using Fensanix.Foundation.Data.Sbo;
 using Fensanix.Foundation.SlimScreen;
 using Fensanix.Foundation.SlimScreen.WinGui;
-using Fensanix.Foundation.SlimScreen.WinGui.Controls;
 using Fensanix.Foundation.SlimScreen.Interfaces;
-using Fensanix.Foundation.ExceptionHandling;
 
 using Fensanix.Sbo.Logex.Data;
-using Fensanix.Sbo.Logex.Data.Definitions;
 using Fensanix.Sbo.Logex.Data.BusinessObjects;
 using Fensanix.Sbo.Logex.Data.DataObjects;
-using Fensanix.Sbo.Logex.Data.ProduceDocument;
-using Fensanix.Sbo.Logex.Data.Screens;
-using Fensanix.Sbo.Logex.Data.Security;
-using Fensanix.Sbo.Logex.WorkflowScripts.Base;
-using Fensanix.Sbo.Logex.WorkflowScripts.Base.Helpers;
-using Fensanix.Sbo.Logex.WorkflowScripts.Configurables.Screens;
 
 namespace Fensanix.Sbo.Logex.WorkflowScripts
 {

@@ -7,25 +7,15 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
     using System.Data.Common;
     using Fensanix.Foundation.Convertors;
     using Fensanix.Foundation.Data;
-    using Fensanix.Foundation.Data.Barcode.BusinessObjects;
-    using Fensanix.Foundation.Data.Barcode.DataObjects;
-    using Fensanix.Foundation.Data.Barcode.Providers;
-    using Fensanix.Foundation.Data.GS1.DataObjects;
     using Fensanix.Foundation.Data.Sbo;
     using Fensanix.Foundation.Data.Sbo.BusinessObjects;
-    using Fensanix.Foundation.Data.Sbo.BusinessObjects.Definitions;
     using Fensanix.Foundation.Data.Sbo.DataObjects;
-    using Fensanix.Foundation.Data.Sbo.Ex.Providers;
     using Fensanix.Foundation.Data.Sbo.Extensions;
     using Fensanix.Foundation.Data.Sbo.Providers;
-    using Fensanix.Foundation.Data.Sbo.Providers.Generics;
-    using Fensanix.Foundation.Slim.Definitions;
     using Fensanix.Foundation.Workflows;
     using Fensanix.Sbo.Logex.Data.BusinessObjects;
-    using Fensanix.Sbo.Logex.Data.BusinessObjects.Definitions;
     using Fensanix.Sbo.Logex.Data.DataObjects;
     using Fensanix.Sbo.Logex.Data.Providers;
-    using Fensanix.Sbo.Logex.Data.Service;
 
     public partial class WorkflowScript_MelretixReceptionScript : WorkflowInstanceScriptBase
     {

@@ -9,6 +9,8 @@ namespace Fensanix.Foundation.Data.DbClient.Definitions
         None = 0,
         CheckParenthesisOpen = 1,
         CheckParenthesisClose = 2,
+        APC_NONE = 4,
+        APC_UPPER = 8,
     }
 }
 
@@ -19,16 +21,16 @@ namespace Fensanix.Foundation.Data.DbClient
     /// <summary>The database's tool: hands out query builders for its SQL dialect.</summary>
     public partial class DbTool
     {
-        public QueryBuilder GetQueryBuilder()
+        public DbQueryBuilder GetQueryBuilder()
         {
-            return new QueryBuilder();
+            return new DbQueryBuilder();
         }
     }
 
     /// <summary>
     /// Builds one SQL text; the helpers that write into a <see cref="StringBuilder"/> write into its text.
     /// </summary>
-    public partial class QueryBuilder
+    public partial class DbQueryBuilder
     {
         private readonly StringBuilder m_text = new StringBuilder();
         private QBF m_flags;
@@ -70,7 +72,7 @@ namespace Fensanix.Foundation.Data.DbClient
             return m_text.ToString();
         }
 
-        public static implicit operator StringBuilder(QueryBuilder builder)
+        public static implicit operator StringBuilder(DbQueryBuilder builder)
         {
             return builder.m_text;
         }

@@ -29,12 +29,12 @@ namespace Fensanix.Foundation.Data.SqlClient
             return EscapeTableName(table) + " AS " + EscapeTableName(alias);
         }
 
-        public static void AddTableColumnName(StringBuilder builder, string table, string column)
+        public static void AddTableColumnName(this StringBuilder builder, string table, string column)
         {
             builder.Append(EscapeTableColumnName(table, column));
         }
 
-        public static void AddTableColumnNameWithAs(StringBuilder builder, string table, string column, string alias)
+        public static void AddTableColumnNameWithAs(this StringBuilder builder, string table, string column, string alias)
         {
             builder.Append(EscapeTableColumnName(table, column)).Append(" AS ").Append(EscapeColumnName(alias));
         }

@@ -33,6 +33,15 @@ namespace Fensanix.Foundation.SlimScreen.Interfaces
         [ScreenInitialization]
         bool ShowButton { set; }
 
+        [ScreenInitialization]
+        bool NoTranslationOfMessageKey { set; }
+
+        [ScreenInitialization]
+        bool IsError { set; }
+
+        [ScreenInitialization]
+        string PmxError { set; }
+
         [ScreenReplyInterface]
         IShowMessageScreenReply ReplyChannel { set; }
     }

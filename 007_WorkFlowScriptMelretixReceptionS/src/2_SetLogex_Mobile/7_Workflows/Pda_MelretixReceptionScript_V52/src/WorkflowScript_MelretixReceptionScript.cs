@@ -1,14 +1,12 @@
 using Fensanix.Foundation.Data.DbClient;
 using Fensanix.Foundation.Data.SqlClient;
+using Fensanix.Foundation.Data.Sbo.Utilities;
 using Fensanix.Foundation.GS1;
-using Fensanix.Foundation.SlimScreen.Gui;
 using Fensanix.Foundation.SlimScreen.Interfaces;
 using Fensanix.Foundation.SlimScreen.Interfaces.Definitions;
-using Fensanix.Foundation.SlimScreen.Interfaces.Definitions.KnownDataSets;
+using static Fensanix.Foundation.SlimScreen.Interfaces.Definitions.KnownDataSets;
 using Fensanix.Foundation.Workflows;
-using Fensanix.Foundation.Workflows.Screen;
 using Fensanix.Sbo.Logex.Data;
-using Fensanix.Sbo.Logex.Data.WorkflowTasks.InboundData;
 using System;
 using System.CodeDom.Compiler;
 using System.Globalization;

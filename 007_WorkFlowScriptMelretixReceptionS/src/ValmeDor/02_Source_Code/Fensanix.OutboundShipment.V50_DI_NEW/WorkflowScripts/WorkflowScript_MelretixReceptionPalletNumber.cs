@@ -14,7 +14,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
 {
     partial class WorkflowScript_MelretixReceptionScript
     {
-        internal static class BuildQuery
+        internal static partial class BuildQuery
         {
 
             #region Private props

@@ -23,7 +23,7 @@ namespace Fensanix.Foundation.Data.Sbo.BusinessObjects
     }
 
     /// <summary>The value of one extension parameter for one property.</summary>
-    public class PmxParameterValue
+    public partial class PmxParameterValue
     {
         public string PropertyCode { get; set; }
         public string ParameterCode { get; set; }

@@ -93,7 +93,7 @@ namespace Fensanix.Foundation.Data.Sbo.Providers
         }
     }
 
-    public class PmxParameterValueProvider : SboProvider
+    public partial class PmxParameterValueProvider : SboProvider
     {
         public PmxParameterValueProvider(PmxDbConnection connection) : base(connection)
         {

@@ -25,6 +25,8 @@ namespace Fensanix.Foundation.Data.Sbo.Utilities
         public enum PackagingUnit
         {
             InventoryPackagingUnit,
+            ReceiveOrPurchase,
+            Sell,
         }
 
         /// <summary>The item's barcode of that packaging unit, as the alias.</summary>

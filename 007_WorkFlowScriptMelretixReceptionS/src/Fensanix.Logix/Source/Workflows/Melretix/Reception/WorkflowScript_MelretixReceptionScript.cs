@@ -1,29 +1,16 @@
 using System;
-using Fensanix.Foundation.ComponentModel;
 using Fensanix.Foundation.Data;
 using Fensanix.Foundation.Data.DbClient;
-using Fensanix.Foundation.Data.Enums;
-using Fensanix.Foundation.Data.Interfaces;
+using Fensanix.Foundation.Data.DbClient.Definitions;
 using Fensanix.Foundation.Data.Sbo;
 using Fensanix.Foundation.Data.Sbo.DataObjects;
-using Fensanix.Foundation.Data.Sbo.DataObjects.LotAdditionalInfo;
-using Fensanix.Foundation.Data.Sbo.DataObjects.PackagingHierarchy;
-using Fensanix.Foundation.Data.Sbo.DataObjects.PackagingHierarchy.Interfaces;
-using Fensanix.Foundation.Data.Sbo.Enums;
-using Fensanix.Foundation.Data.Sbo.Interfaces;
-using Fensanix.Foundation.Data.Sbo.Responses;
 using Fensanix.Foundation.Data.SqlClient;
-using Fensanix.Foundation.Feedback;
-using Fensanix.Foundation.Feedback.Interfaces;
 using Fensanix.Foundation.SlimScreen;
 using Fensanix.Foundation.SlimScreen.Interfaces;
 using Fensanix.Foundation.SlimScreen.Interfaces.Definitions;
-using Fensanix.Foundation.SlimScreen.Interfaces.Enums;
-using Fensanix.Foundation.UIDataSource.Interfaces;
 using Fensanix.Foundation.Workflows;
 using Fensanix.Sbo.Logex.Data;
-using Fensanix.Sbo.Logex.Data.PackagingUnits;
-using Fensanix.Sbo.Logex.Data.SboCommands;
+using static Fensanix.Foundation.Data.Sbo.Utilities.SboCommands;
 
 namespace Fensanix.Sbo.Logex.WorkflowScripts
 {
