@@ -15,45 +15,45 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
     {
         #region Reception settings
 
-        private bool autoSelectInternalBatch;
-        private bool allowToEnterReason;
-        private bool splitQtyInLogUnitsOfItemDefQtyOnLogUnit;
-        private bool checkDataInUDFPOLine;
-        private bool receiveGoodsOnSelectedLocation;
-        private bool showReserveInvoices;
-        private bool allowToExceedOrderedQuantity;
-        private Collection<string> listOfLocationsForWA;
+        internal bool autoSelectInternalBatch;
+        internal bool allowToEnterReason;
+        internal bool splitQtyInLogUnitsOfItemDefQtyOnLogUnit;
+        internal bool checkDataInUDFPOLine;
+        internal bool receiveGoodsOnSelectedLocation;
+        internal bool showReserveInvoices;
+        internal bool allowToExceedOrderedQuantity;
+        internal Collection<string> listOfLocationsForWA;
 
         #endregion
 
         #region Reception state
 
-        private string cardCode;
-        private string supplierRef;
-        private string dockCode;
-        private string currentDockCode;
-        private string deviceID;
-        private string destinationLocation;
-        private PmxOseWarehouseInfo whsInfo;
-        private int? containerDocEntry;
-        private LogisticUnitItemGoodReceipt info;
-        private Collection<LogisticUnitGoodsReceipt> purchaseDeliveryNoteList;
-        private Collection<QualityValueInfo> currentListOfQualityValueInfos;
-        private Dictionary<string, PmxStorageLocationCanItemBeStoredInfo> canItemBeStoredInfoPerItemCode;
-        private DocumentRef docRef;
-        private Collection<Dictionary<string, object>> listOfListOfParameters;
-        private bool askReprint;
+        internal string cardCode;
+        internal string supplierRef;
+        internal string dockCode;
+        internal string currentDockCode;
+        internal string deviceID;
+        internal string destinationLocation;
+        internal PmxOseWarehouseInfo whsInfo;
+        internal int? containerDocEntry;
+        internal LogisticUnitItemGoodReceipt info;
+        internal Collection<LogisticUnitGoodsReceipt> purchaseDeliveryNoteList;
+        internal Collection<QualityValueInfo> currentListOfQualityValueInfos;
+        internal Dictionary<string, PmxStorageLocationCanItemBeStoredInfo> canItemBeStoredInfoPerItemCode;
+        internal DocumentRef docRef;
+        internal Collection<Dictionary<string, object>> listOfListOfParameters;
+        internal bool askReprint;
 
         #endregion
 
         #region Cross docking state
 
-        private bool crossDocking;
-        private PmxParameterValue crossDockingPickListType;
-        private int salesOrderDocEntry;
-        private int? purchaseOrderToCrossDock;
-        private int? generatedPickListDocEntry;
-        private int? generatedWaveKey;
+        internal bool crossDocking;
+        internal PmxParameterValue crossDockingPickListType;
+        internal int salesOrderDocEntry;
+        internal int? purchaseOrderToCrossDock;
+        internal int? generatedPickListDocEntry;
+        internal int? generatedWaveKey;
 
         #endregion
 
