@@ -7,6 +7,10 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
 	using System.Globalization;
 	using System.Linq;
 	using System.Text;
+	using System.Windows.Forms;
+	using System.Workflow.Activities;
+	using System.Workflow.ComponentModel;
+	using System.Workflow.ComponentModel.Compiler;
 	using Fensanix.Foundation;
 	using Fensanix.Foundation.Barcode;
 	using Fensanix.Foundation.Data;

@@ -136,6 +136,6 @@ ALTER TABLE PMX_PLLI ADD COLUMN QuantityUom2 REAL;
 ALTER TABLE PMX_WAVE ADD COLUMN WaveType TEXT;
 CREATE TABLE PMX_WASO (WaveKey INT, BaseType TEXT, BaseEntry INT);
 CREATE TABLE PMX_MVHE (DocEntry INTEGER PRIMARY KEY, DocNum INT, MoveType TEXT, WaveKey INT, BaseType TEXT, BaseEntry INT, PrioritySequence INT, DestStorLocCode TEXT);
-CREATE TABLE PMX_PRIO (Code TEXT PRIMARY KEY, Sequence INT, IsDefault TEXT);
+CREATE TABLE PMX_PRIO (Sequence INT, IsDefault TEXT);
 CREATE TABLE PMX_PREP (EventType TEXT, ReportCode TEXT, StorLocCode TEXT, AskReprint TEXT);
 CREATE TABLE PMX_PRJO (InternalKey INTEGER PRIMARY KEY, ReportCode TEXT, EventType TEXT, DeviceCode TEXT, StorLocCode TEXT, DocEntry INT, Parameters TEXT, IsReprint TEXT);

@@ -45,7 +45,7 @@ namespace Fensanix.Sbo.Logex.Data
         /// <summary>The priority that the module gives the documents it creates: the default one.</summary>
         public static PmxPriority Priority
         {
-            get { return new PmxPriority { Code = "DEFAULT", Sequence = 0 }; }
+            get { return new PmxPriority { Sequence = 0 }; }
         }
     }
 }

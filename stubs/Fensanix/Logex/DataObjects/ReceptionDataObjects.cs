@@ -120,7 +120,6 @@ namespace Fensanix.Sbo.Logex.Data.DataObjects
     /// <summary>A pick list (PMX_PLHE) and its lines.</summary>
     public class PmxPickList : IDisposable
     {
-        public int DocEntry { get; set; }
         public int WaveKey { get; set; }
         public Collection<PmxPickListLine> Lines { get; set; }
 
@@ -156,8 +155,6 @@ namespace Fensanix.Sbo.Logex.Data.DataObjects
     /// <summary>A pick list line with its batch.</summary>
     public class PmxOsePickListDetailLine
     {
-        public int LineNum { get; set; }
-        public string ItemCode { get; set; }
         public string BatchNumber { get; set; }
         public double Quantity { get; set; }
     }
@@ -171,13 +168,11 @@ namespace Fensanix.Sbo.Logex.Data.DataObjects
 
     public class WaveHeader
     {
-        public int WaveKey { get; set; }
         public KnownWaveTypes WaveType { get; set; }
     }
 
     public class PmxPriority
     {
-        public string Code { get; set; }
         public int Sequence { get; set; }
     }
 }

@@ -99,7 +99,6 @@ namespace Fensanix.Sbo.Logex.Data.Providers
                 "SELECT LineNum, ItemCode, Dscription, ItemTransactionalInfoKey, QualityStatusCode, Quantity, QuantityPerUom, Uom, QuantityUom2 FROM PMX_PLLI WHERE DocEntry = @p0 ORDER BY LineNum", docEntry).Tables[0];
             return new PmxPickList
             {
-                DocEntry = docEntry,
                 WaveKey = Convert.ToInt32(waveKey),
                 Lines = new Collection<PmxPickListLine>(lines.Rows.Cast<DataRow>().Select(r => new PmxPickListLine
                 {
@@ -138,11 +137,11 @@ namespace Fensanix.Sbo.Logex.Data.Providers
         public static Collection<PmxOsePickListDetailLine> GetSelBatchLines(PmxDbConnection connection, int pickListDocEntry, bool includeClosedLines)
         {
             DataTable lines = connection.ExecuteDataSet(
-                "SELECT l.LineNum, l.ItemCode, i.BatchNumber, l.Quantity * l.QuantityPerUom FROM PMX_PLLI l LEFT JOIN PMX_ITRI i ON i.InternalKey = l.ItemTransactionalInfoKey " +
+                "SELECT i.BatchNumber, l.Quantity * l.QuantityPerUom FROM PMX_PLLI l LEFT JOIN PMX_ITRI i ON i.InternalKey = l.ItemTransactionalInfoKey " +
                 "WHERE l.DocEntry = @p0 AND (@p1 = 1 OR l.PickListLineStatus = 'O') ORDER BY l.LineNum", pickListDocEntry, includeClosedLines ? 1 : 0).Tables[0];
             return new Collection<PmxOsePickListDetailLine>(lines.Rows.Cast<DataRow>().Select(r => new PmxOsePickListDetailLine
             {
-                LineNum = Convert.ToInt32(r[0]), ItemCode = r[1] as string, BatchNumber = r[2] as string, Quantity = Convert.ToDouble(r[3]),
+                BatchNumber = r[0] as string, Quantity = Convert.ToDouble(r[1]),
             }).ToList());
         }
     }
@@ -156,7 +155,7 @@ namespace Fensanix.Sbo.Logex.Data.Providers
         public WaveHeader GetWave(int waveKey)
         {
             var type = Connection.ExecuteScalar("SELECT WaveType FROM PMX_WAVE WHERE InternalKey = @p0", waveKey) as string;
-            return type == null ? null : new WaveHeader { WaveKey = waveKey, WaveType = (KnownWaveTypes)Enum.Parse(typeof(KnownWaveTypes), type) };
+            return type == null ? null : new WaveHeader { WaveType = (KnownWaveTypes)Enum.Parse(typeof(KnownWaveTypes), type) };
         }
     }
 
@@ -234,8 +233,8 @@ namespace Fensanix.Sbo.Logex.Data.Providers
 
         public PmxPriority GetDefaultPriority()
         {
-            DataTable table = Connection.ExecuteDataSet("SELECT Code, Sequence FROM PMX_PRIO WHERE IsDefault = 'Y'").Tables[0];
-            return table.Rows.Count == 0 ? null : new PmxPriority { Code = (string)table.Rows[0][0], Sequence = Convert.ToInt32(table.Rows[0][1]) };
+            object sequence = Connection.ExecuteScalar("SELECT Sequence FROM PMX_PRIO WHERE IsDefault = 'Y'");
+            return sequence == null ? null : new PmxPriority { Sequence = Convert.ToInt32(sequence) };
         }
     }
 

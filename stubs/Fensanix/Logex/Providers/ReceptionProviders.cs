@@ -33,7 +33,7 @@ namespace Fensanix.Sbo.Logex.Data.Providers
     public class PmxPurchaseDeliveryNoteProvider : SboProvider
     {
         /// <summary>The WMS property whose parameters (keyed on their short codes) set the reception up.</summary>
-        public const string GeneratorPropertyCode = "PDNGEN";
+        private const string GeneratorPropertyCode = "PDNGEN";
 
         public PmxPurchaseDeliveryNoteProvider()
         {

@@ -5,9 +5,7 @@ namespace Fensanix.Foundation.Data.Sbo
     public enum SboObjectType
     {
         OrdersOfSales = 17,
-        PurchaseInvoices = 18,
         PurchaseDeliveryNotes = 20,
-        PurchaseOrders = 22,
     }
 }
 
