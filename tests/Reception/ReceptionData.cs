@@ -7,7 +7,7 @@ namespace Enterprise.Tests.Reception
 {
     /// <summary>
     /// A company database for the reception: suppliers S1, S2; items I1 (purchase, box barcode 1110), I2 (sale, frozen, carrier), I3 (carrier,
-    /// purchase and sale), I4 (no stock item); purchase orders 10 (S1, W1), 11 (S2, W2), 12 (closed), 13 (S1, line 0 from sales order 1);
+    /// purchase and sale), I4 (not an inventory item); purchase orders 10 (S1, W1), 11 (S2, W2), 12 (closed), 13 (S1, line 0 from sales order 1);
     /// reserve invoice 20; docks D1..D4 and locations L1..L3 in warehouses PW1 (W1) and PW2 (W2); stock on L1 and D1 (unit 100, received on 13).
     /// </summary>
     internal static class ReceptionData
@@ -36,8 +36,7 @@ INSERT INTO OWHS (WhsCode, U_PMX_IMBP) VALUES ('W1', 'Y'), ('W2', 'Y');
 INSERT INTO PMX_OSWH (Code, Name, SboWhsCode) VALUES ('PW1', 'Warehouse one', 'W1'), ('PW2', 'Warehouse two', 'W2');
 INSERT INTO PMX_TCWH (ParentCode, PmxWarehouseCode) VALUES ('DEV1', 'PW2');
 INSERT INTO PMX_OSSL (Code, Name, IsActive, IsWaInputLocation) VALUES ('D1', 'Dock A', 'Y', NULL), ('D2', 'Dock B', 'Y', NULL), ('D3', 'Dock C', 'Y', NULL), ('D4', 'Dock D', 'N', NULL),
- ('L1', 'Loc 1', 'Y', NULL), ('L2', 'Loc 2', 'Y', 'Y'), ('L3', 'Loc 3', 'Y', 'Y');
-UPDATE PMX_OSSL SET IsActive = 'N' WHERE Code = 'L3';
+ ('L1', 'Loc 1', 'Y', NULL), ('L2', 'Loc 2', 'Y', 'Y'), ('L3', 'Loc 3', 'N', 'Y');
 INSERT INTO PMX_OSEL (Code, PmxWhsCode, PmxZoneCode) VALUES ('D1', 'PW1', NULL), ('D2', 'PW1', NULL), ('D3', 'PW2', NULL), ('D4', 'PW1', NULL), ('L1', 'PW1', 'Z1'), ('L2', 'PW1', 'Z2'), ('L3', 'PW2', 'Z1');
 INSERT INTO PMX_OSDO (Code, Name, IsLoadingDock, IsUnloadingDock) VALUES ('D1', 'Dock A', 'Y', 'N'), ('D2', 'Dock B', 'N', 'Y'), ('D3', 'Dock C', 'Y', 'Y'), ('D4', 'Dock D', 'Y', 'Y');
 INSERT INTO PMX_LZZT (ParentCode, ZoneTypeCode) VALUES ('Z1', 'COLD'), ('Z2', 'DRY');
