@@ -6,7 +6,7 @@ namespace Fensanix.Foundation.Barcode
     /// <summary>
     /// Helps reading scanned barcodes.
     /// </summary>
-    public static class BarcodeHelper
+    public static partial class BarcodeHelper
     {
         /// <summary>The text without the AIM identifier it starts with (a "]", a letter and one more character, such as "]C1").</summary>
         public static string StripAimIds(string text)
