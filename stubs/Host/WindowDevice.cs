@@ -9,9 +9,9 @@ using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Windows.Forms;
 using Fensanix.Foundation.Messages;
-using Message = Fensanix.Foundation.Messages.Message;
 using Fensanix.Foundation.SlimScreen;
 using Fensanix.Foundation.SlimScreen.WinGui;
+using Message = Fensanix.Foundation.Messages.Message;
 
 namespace Fensanix.Host
 {
