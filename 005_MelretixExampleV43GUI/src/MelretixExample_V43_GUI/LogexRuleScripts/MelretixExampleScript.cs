@@ -12,6 +12,8 @@ using System.Resources;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using wco = Fensanix.Foundation.Workflows;
+using bar = Fensanix.Foundation.Barcode;
+using gos = Fensanix.Foundation.GS1;
 
 namespace Fensanix.Sbo.Logex.WorkflowScripts
 {
