@@ -15,15 +15,15 @@ namespace Fensanix.Sbo.Logex.Data.DataObjects
     public partial class PmxOseWarehouseInfo
     {
         public string PmxWarehouseCode { get; set; }
-        public string Name { get; set; }
-        public string SboWarehouseCode { get; set; }
+
+        /// <summary>The SAP Business One warehouse.</summary>
+        public string WhsCode { get; set; }
     }
 
     /// <summary>An item of SAP Business One (OITM).</summary>
     public partial class PmxItemInfo
     {
         public string ItemCode { get; set; }
-        public string ItemName { get; set; }
     }
 
     /// <summary>A batch attribute that the batch-attributes sub-flow enters.</summary>

@@ -6,15 +6,6 @@ using Fensanix.Foundation.SlimScreen.Interfaces.Definitions;
 
 namespace Fensanix.Sbo.Logex.Data.DataObjects
 {
-    public partial class PmxOseWarehouseInfo
-    {
-        /// <summary>The SAP Business One warehouse.</summary>
-        public string WhsCode
-        {
-            get { return SboWarehouseCode; }
-        }
-    }
-
     public partial class PmxItemInfo
     {
         public Collection<PmxItemPackagingTypeInfo> ListOfPackagingTypes { get; set; }

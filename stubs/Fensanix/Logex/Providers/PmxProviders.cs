@@ -54,13 +54,13 @@ namespace Fensanix.Sbo.Logex.Data.Providers
         public PmxOseWarehouseInfo GetPmxWarehouseInfo(string parentCode)
         {
             DataTable table = Connection.ExecuteDataSet(
-                "SELECT w.Code, w.Name, w.SboWhsCode FROM PMX_TCWH t INNER JOIN PMX_OSWH w ON w.Code = t.PmxWarehouseCode WHERE t.ParentCode = @p0", parentCode).Tables[0];
+                "SELECT w.Code, w.SboWhsCode FROM PMX_TCWH t INNER JOIN PMX_OSWH w ON w.Code = t.PmxWarehouseCode WHERE t.ParentCode = @p0", parentCode).Tables[0];
             if (table.Rows.Count == 0)
             {
                 return null;
             }
             DataRow row = table.Rows[0];
-            return new PmxOseWarehouseInfo { PmxWarehouseCode = (string)row[0], Name = row[1] as string, SboWarehouseCode = row[2] as string };
+            return new PmxOseWarehouseInfo { PmxWarehouseCode = (string)row[0], WhsCode = row[1] as string };
         }
     }
 
@@ -98,8 +98,8 @@ namespace Fensanix.Sbo.Logex.Data.Providers
         /// <summary>The item; null when it does not exist.</summary>
         public PmxItemInfo GetItemInfo(string itemCode)
         {
-            object name = Connection.ExecuteScalar("SELECT ItemName FROM OITM WHERE ItemCode = @p0", itemCode);
-            return name == null ? null : new PmxItemInfo { ItemCode = itemCode, ItemName = (string)name };
+            object code = Connection.ExecuteScalar("SELECT ItemCode FROM OITM WHERE ItemCode = @p0", itemCode);
+            return code == null ? null : new PmxItemInfo { ItemCode = (string)code };
         }
     }
 }
