@@ -48,7 +48,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
 
         #region Cross docking state
 
-        internal bool crossDocking;
+        private bool crossDocking { get { return CrossDocking != null && CrossDocking.Get(); } }
         internal PmxParameterValue crossDockingPickListType;
         internal int salesOrderDocEntry;
         internal int? purchaseOrderToCrossDock;

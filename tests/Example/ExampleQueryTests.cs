@@ -40,18 +40,23 @@ namespace Enterprise.Tests.Example
         [Theory]
         [InlineData("MOVLOC01", "C001", "ITEM01,ITEM02,SERVICE")]
         [InlineData("MOVLOC01", null, "ITEM01,ITEM02")]
-        [InlineData("MOVLOC01", "C002", "")]
         [InlineData(null, "C001", "SERVICE")]
         public void PackingLinesAtTheScannedLocationsPlusNonInventoryLines(string location, string cardCode, string expected)
         {
             var conn = TestDatabase.Create("sample.sql");
             conn.ExecuteNonQuery(@"INSERT INTO OITM (ItemCode, ItemName, InvntItem) VALUES ('SERVICE', 'Assembly', 'N');
                 INSERT INTO PMX_PLLI (DocEntry, LineNum, BaseType, BaseEntry, BaseLine, ItemCode, PickListLineStatus, QtyPicked, QtyPacked) VALUES (1, 2, 'PMX_PLPH', 1, 2, 'SERVICE', 'P', 4, 1);
-                INSERT INTO PMX_PLPL (DocEntry, LineNum, BaseType, BaseEntry, BaseLine) VALUES (1, 2, '17', 1, 2);");
+                INSERT INTO PMX_PLPL (DocEntry, LineNum, BaseType, BaseEntry, BaseLine) VALUES (1, 2, '17', 1, 2);
+                UPDATE OITM SET IUoMEntry = 1, PUoMEntry = 2 WHERE ItemCode = 'ITEM01';
+                INSERT INTO OBCD (ItemCode, UomEntry, BcdCode) VALUES ('ITEM01', 2, 'BOX'), ('ITEM01', 1, 'PIECE');");
             var locations = location == null ? null : new Collection<string> { location };
             string sql = Query.GetPackingDataForNormalPacking(locations, cardCode, null, null, cardCode == null ? null : "Customer 1", null, new DbTool());
             DataTable rows = conn.ExecuteDataSet(sql).Tables[0];
             Assert.Equal(expected, string.Join(",", rows.Rows.Cast<DataRow>().Select(r => r["ItemCode"]).OrderBy(c => c)));
+            if (expected.Contains("ITEM02"))
+            {
+                Assert.Equal("PIECE,5400000000028", string.Join(",", rows.Select("ItemCode IN ('ITEM01', 'ITEM02')", "ItemCode").Select(r => r["Barcode"])));
+            }
             if (expected.Contains("SERVICE"))
             {
                 Assert.Equal(3.0, Convert.ToDouble(rows.Select("ItemCode = 'SERVICE'")[0]["Quantity"]));

@@ -63,6 +63,15 @@ namespace Enterprise.Tests.Reception
         }
 
         [Fact]
+        public void ItemsToReceiveCarryTheBarcodeOfTheAskedUnitElseTheirOwn()
+        {
+            var conn = ReceptionData.Create();
+            conn.ExecuteNonQuery("UPDATE OITM SET IUoMEntry = 1, PUoMEntry = 2; INSERT INTO OBCD (ItemCode, UomEntry, BcdCode) VALUES ('I1', 1, 'I1PC'), ('I1', 2, 'I1BOX');");
+            string sql = Query.GetCodeNameItemsOrderByName(null, null, null, null, PackagingUnit.ReceiveOrPurchase, false, false, false, null, false, new DbTool());
+            Assert.Equal("I1BOX,333", ReceptionData.Column(conn, sql, "Gtin"));
+        }
+
+        [Fact]
         public void ItemsOfAnotherDocumentTypeAreRefused()
         {
             Assert.Throws<ArgumentException>(() => Query.GetCodeNameItemsOrderByName(null, null, Doc("17", 1), null, PackagingUnit.Sell, false, false, false, null, false, new DbTool()));

@@ -8,6 +8,7 @@ using Fensanix.Foundation.Data.Sbo;
 using Fensanix.Foundation.Data.Sbo.DataObjects;
 using Fensanix.Foundation.GS1;
 using Fensanix.Foundation.Workflows;
+using Fensanix.Foundation.Workflows.Parameters;
 using Fensanix.Sbo.Logex.Data.DataObjects;
 using Fensanix.Sbo.Logex.WorkflowScripts;
 using Xunit;
@@ -62,13 +63,19 @@ INSERT INTO PMX_PREP (EventType, ReportCode, StorLocCode, AskReprint) VALUES ('G
             Assert.Equal(new[] { "L2" }, script.listOfLocationsForWA);
         }
 
-        [Fact]
-        public void P6ReadsThePickListTypeOfCrossDocking()
+        [Theory]
+        [InlineData(true, "XD/Cross dock")]
+        [InlineData(null, null)]
+        public void P6ReadsThePickListTypeOfCrossDockingOnlyWhenCrossDockingIsBound(bool? crossDocking, string expected)
         {
             var script = Script();
-            script.crossDocking = true;
+            if (crossDocking.HasValue)
+            {
+                script.BindParameters(new ReadOnlyBinder<bool>("CrossDocking", crossDocking.Value));
+            }
             script.P_6_ExecuteDataManipulator(Database(), null);
-            Assert.Equal("XD/Cross dock", script.crossDockingPickListType.ValueCode + "/" + script.crossDockingPickListType.ValueDescription);
+            var type = script.crossDockingPickListType;
+            Assert.Equal(expected, type == null ? null : type.ValueCode + "/" + type.ValueDescription);
             Assert.False(script.allowToExceedOrderedQuantity);
         }
 
@@ -102,6 +109,8 @@ INSERT INTO PMX_PREP (EventType, ReportCode, StorLocCode, AskReprint) VALUES ('G
         {
             var conn = Database();
             var script = Script();
+            script.BindParameters(new ReadOnlyBinder<bool>("CrossDocking", true));
+            script.P_6_ExecuteDataManipulator(conn, null);
             script.cardCode = "S1";
             script.currentDockCode = "D2";
             script.supplierRef = "SR";
@@ -109,7 +118,7 @@ INSERT INTO PMX_PREP (EventType, ReportCode, StorLocCode, AskReprint) VALUES ('G
             script.purchaseDeliveryNoteList[0].ItemsOnLogisticUnit.Add(new LogisticUnitItemGoodReceipt { ItemCode = "I1", Quantity = 3, BatchNumber1 = "NEW", PurchaseDocumentRef = new DocumentRef("22", 10), PurchaseDocumentLineNum = 0 });
             script.purchaseDeliveryNoteList[1].ItemsOnLogisticUnit.Add(new LogisticUnitItemGoodReceipt { ItemCode = "I1", Quantity = 5, PurchaseDocumentRef = new DocumentRef("22", 13), PurchaseDocumentLineNum = 0 });
             var result = script.P_11_ExecuteDataManipulator(conn, null);
-            Assert.Equal("20/S1/SR", ReceptionData.Column(conn, "SELECT ObjType || '/' || CardCode || '/' || NumAtCard AS D FROM OPDN WHERE DocEntry = " + result.Key.Single().DocEntry, "D"));
+            Assert.Equal("20/S1/SR/XD", ReceptionData.Column(conn, "SELECT ObjType || '/' || CardCode || '/' || NumAtCard || '/' || PickListType AS D FROM OPDN WHERE DocEntry = " + result.Key.Single().DocEntry, "D"));
             Assert.Equal(2, result.Value.Distinct().Count());
             Assert.Equal("10/5/O,13/0/C", ReceptionData.Column(conn, "SELECT DocEntry || '/' || OpenCreQty || '/' || LineStatus AS L FROM POR1 WHERE DocEntry IN (10, 13) AND LineNum = 0 ORDER BY DocEntry", "L")
                 .Replace(".0", ""));
@@ -161,6 +170,8 @@ INSERT INTO PMX_PREP (EventType, ReportCode, StorLocCode, AskReprint) VALUES ('G
             Assert.Equal("R/" + script.generatedWaveKey, ReceptionData.Column(conn, "SELECT PickListStatus || '/' || WaveKey AS P FROM PMX_PLHE WHERE DocEntry = " + pickList, "P"));
             Assert.Equal("I1/5/C", ReceptionData.Column(conn, "SELECT ItemCode || '/' || QtyPicked || '/' || PickListLineStatus AS L FROM PMX_PLLI WHERE DocEntry = " + pickList, "L").Replace(".0", ""));
             Assert.Equal(0L, Scalar(conn, "SELECT COUNT(*) FROM PMX_INLD WHERE BaseEntry = " + pickList + " OR (BaseType = '17' AND BaseEntry = 1)"));
+            Assert.Equal("I1/5/D1", ReceptionData.Column(conn, "SELECT v.ItemCode || '/' || v.Quantity || '/' || v.StorLocCode AS S FROM PMX_INVT v JOIN PMX_PLLI l ON l.LogUnitIdentKey = v.LogUnitIdentKey WHERE l.DocEntry = " + pickList, "S").Replace(".0", ""));
+            Assert.Equal(0L, Scalar(conn, "SELECT COUNT(*) FROM PMX_INVT WHERE ItemCode = 'I1' AND LogUnitIdentKey = 100"));
         }
 
         /// <summary>A scanned barcode: "plain" (no GS1 data), or GS1 data as application identifiers, e.g. "00,15" (SSCC and best before date).</summary>

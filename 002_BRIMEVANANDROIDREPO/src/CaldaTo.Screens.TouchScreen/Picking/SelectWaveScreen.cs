@@ -8,6 +8,7 @@ using CaldaTo.Screens.Interfaces.Picking;
 using Fensanix.Foundation;
 using Fensanix.Foundation.Barcode;
 using Fensanix.Foundation.Diagnostics;
+using Fensanix.Foundation.GS1;
 using Fensanix.Foundation.SlimScreen.Interfaces.Definitions;
 using Fensanix.Foundation.SlimScreen.WinGui;
 using Fensanix.Foundation.SlimScreen.WinGui.TouchScreen;

@@ -127,6 +127,16 @@ namespace Fensanix.Sbo.Logex.Data.Providers
             Connection.ExecuteNonQuery("UPDATE PMX_PLLI SET QtyPicked = IFNULL(QtyPicked, 0) + @p2, LogUnitIdentKey = @p3, PickListLineStatus = CASE WHEN IFNULL(QtyPicked, 0) + @p2 >= Quantity * QuantityPerUom THEN 'C' ELSE 'O' END " +
                 "WHERE DocEntry = @p0 AND LineNum = @p1", pickListDocEntry, info.PickListLineID, info.Quantity * info.QuantityPerUom, pickedUnit);
             Connection.ExecuteNonQuery("DELETE FROM PMX_INLD WHERE BaseType = 'PMX_PLHE' AND BaseEntry = @p0 AND BaseLine = @p1 AND LogUnitIdentKey = @p2", pickListDocEntry, info.PickListLineID, logisticUnitIdentKey);
+            object stock = Connection.ExecuteScalar("SELECT InternalKey FROM PMX_INVT WHERE ItemCode = @p0 AND (@p1 IS NULL OR ItemTransactionalInfoKey = @p1) AND StorLocCode = @p2 AND LogUnitIdentKey IS @p3 ORDER BY InternalKey LIMIT 1",
+                info.ItemCode, info.ItemTransactionalInfoKey, locationCode, logisticUnitIdentKey);
+            if (stock != null && pickedUnit != logisticUnitIdentKey)
+            {
+                double quantity = info.Quantity * info.QuantityPerUom;
+                Connection.ExecuteNonQuery("INSERT INTO PMX_INVT (ItemCode, ItemTransactionalInfoKey, StorLocCode, LogUnitIdentKey, SSCC, Quantity, QualityStatusCode) SELECT ItemCode, ItemTransactionalInfoKey, StorLocCode, @p1, " +
+                    "(SELECT SSCC FROM PMX_LUID WHERE InternalKey = @p1), @p2, QualityStatusCode FROM PMX_INVT WHERE InternalKey = @p0", stock, pickedUnit, quantity);
+                Connection.ExecuteNonQuery("UPDATE PMX_INVT SET Quantity = Quantity - @p1 WHERE InternalKey = @p0", stock, quantity);
+                Connection.ExecuteNonQuery("DELETE FROM PMX_INVT WHERE InternalKey = @p0 AND Quantity <= 0", stock);
+            }
         }
     }
 

@@ -6,7 +6,6 @@ namespace Fensanix.Foundation.Data.DbClient.Definitions
     /// <summary>Query builder flags.</summary>
     public enum QBF
     {
-        None = 0,
         CheckParenthesisOpen = 1,
         CheckParenthesisClose = 2,
         APC_NONE = 4,
@@ -33,7 +32,6 @@ namespace Fensanix.Foundation.Data.DbClient
     public partial class DbQueryBuilder
     {
         private readonly StringBuilder m_text = new StringBuilder();
-        private QBF m_flags;
 
         /// <summary>The name of the database's null test function.</summary>
         public string IFNULL
@@ -61,10 +59,9 @@ namespace Fensanix.Foundation.Data.DbClient
             return AsIdentifier(table) + "." + AsIdentifier(column);
         }
 
-        /// <summary>Sets the builder's flags.</summary>
+        /// <summary>The flags tell a builder how to translate the text that follows for its server; the SQLite text needs no translation, so they change nothing.</summary>
         public void Flags(QBF flags)
         {
-            m_flags = flags;
         }
 
         public override string ToString()

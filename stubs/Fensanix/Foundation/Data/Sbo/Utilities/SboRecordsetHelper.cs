@@ -32,12 +32,19 @@ namespace Fensanix.Foundation.Data.Sbo.Utilities
         /// <summary>The item's barcode of that packaging unit, as the alias.</summary>
         public static void AddBarcodeUsingPackagingUnit(StringBuilder builder, PackagingUnit packagingUnit, string alias)
         {
-            SqlCommandHelper.AddTableColumnNameWithAs(builder, "OITM", "CodeBars", alias);
+            AddBarcodeUsingPackagingUnitToGroupBy(builder, packagingUnit);
+            builder.Append(" AS ").Append(SqlCommandHelper.EscapeColumnName(alias));
         }
 
+        /// <summary>The barcode (OBCD) of the item's unit of measure that the packaging unit names; the item's own (CodeBars) where that unit has none.</summary>
         public static void AddBarcodeUsingPackagingUnitToGroupBy(StringBuilder builder, PackagingUnit packagingUnit)
         {
-            SqlCommandHelper.AddTableColumnName(builder, "OITM", "CodeBars");
+            string uomEntry = packagingUnit == PackagingUnit.ReceiveOrPurchase ? "PUoMEntry" : packagingUnit == PackagingUnit.Sell ? "SUoMEntry" : "IUoMEntry";
+            builder.AppendFormat("COALESCE( ( SELECT {0} FROM {1} WHERE {2} = {3} AND {4} = {5} ), {6} )",
+                SqlCommandHelper.EscapeTableColumnName("OBCD", "BcdCode"), SqlCommandHelper.EscapeTableName("OBCD"),
+                SqlCommandHelper.EscapeTableColumnName("OBCD", "ItemCode"), SqlCommandHelper.EscapeTableColumnName("OITM", "ItemCode"),
+                SqlCommandHelper.EscapeTableColumnName("OBCD", "UomEntry"), SqlCommandHelper.EscapeTableColumnName("OITM", uomEntry),
+                SqlCommandHelper.EscapeTableColumnName("OITM", "CodeBars"));
         }
     }
 }
