@@ -19,7 +19,7 @@ namespace System.Workflow.ComponentModel
     }
 
     /// <summary>
-    /// The options and attributes of a dependency property.
+    /// The options and attributes of a dependency property, for the designer; the runtime needs none of them.
     /// </summary>
     public class PropertyMetadata
     {
@@ -28,15 +28,7 @@ namespace System.Workflow.ComponentModel
         /// </summary>
         public PropertyMetadata(DependencyPropertyOptions options, Attribute[] attributes)
         {
-            Options = options;
-            Attributes = attributes;
         }
-
-        /// <summary>Gets the options.</summary>
-        public DependencyPropertyOptions Options { get; private set; }
-
-        /// <summary>Gets the attributes.</summary>
-        public Attribute[] Attributes { get; private set; }
     }
 
     /// <summary>
@@ -44,25 +36,9 @@ namespace System.Workflow.ComponentModel
     /// </summary>
     public sealed class DependencyProperty
     {
-        private DependencyProperty(string name, Type propertyType, Type ownerType, PropertyMetadata metadata)
+        private DependencyProperty()
         {
-            Name = name;
-            PropertyType = propertyType;
-            OwnerType = ownerType;
-            DefaultMetadata = metadata;
         }
-
-        /// <summary>Gets the name.</summary>
-        public string Name { get; private set; }
-
-        /// <summary>Gets the type of the value.</summary>
-        public Type PropertyType { get; private set; }
-
-        /// <summary>Gets the type that registered it.</summary>
-        public Type OwnerType { get; private set; }
-
-        /// <summary>Gets the metadata given at registration.</summary>
-        public PropertyMetadata DefaultMetadata { get; private set; }
 
         /// <summary>Registers a property.</summary>
         public static DependencyProperty Register(string name, Type propertyType, Type ownerType)
@@ -70,10 +46,10 @@ namespace System.Workflow.ComponentModel
             return Register(name, propertyType, ownerType, null);
         }
 
-        /// <summary>Registers a property with metadata.</summary>
+        /// <summary>Registers a property with metadata: a new key under which dependency objects keep the property's value or bind.</summary>
         public static DependencyProperty Register(string name, Type propertyType, Type ownerType, PropertyMetadata defaultMetadata)
         {
-            return new DependencyProperty(name, propertyType, ownerType, defaultMetadata);
+            return new DependencyProperty();
         }
     }
 
@@ -85,16 +61,12 @@ namespace System.Workflow.ComponentModel
         /// <summary>
         /// Initializes a new instance of the <see cref="ActivityBind"/> class.
         /// </summary>
-        /// <param name="name">The name of the workflow.</param>
+        /// <param name="name">The name of the workflow (the bind always reaches the root workflow).</param>
         /// <param name="path">The name of the workflow's member.</param>
         public ActivityBind(string name, string path)
         {
-            Name = name;
             Path = path;
         }
-
-        /// <summary>Gets the name of the workflow.</summary>
-        public string Name { get; private set; }
 
         /// <summary>Gets the name of the workflow's member.</summary>
         public string Path { get; private set; }
@@ -283,12 +255,6 @@ namespace System.Workflow.ComponentModel
         /// <summary>Gets or sets the activity's name.</summary>
         public string Name { get; set; }
 
-        /// <summary>Gets the composite that holds this activity.</summary>
-        public CompositeActivity Parent
-        {
-            get { return ParentDependencyObject as CompositeActivity; }
-        }
-
         /// <summary>Sets up the activity's properties before the workflow runs.</summary>
         protected internal virtual void InitializeProperties()
         {
@@ -365,14 +331,10 @@ namespace System.Workflow.ComponentModel
     {
         private readonly Runtime.WorkflowRuntime m_runtime;
 
-        internal ActivityExecutionContext(Activity activity, Runtime.WorkflowRuntime runtime)
+        internal ActivityExecutionContext(Runtime.WorkflowRuntime runtime)
         {
-            Activity = activity;
             m_runtime = runtime;
         }
-
-        /// <summary>Gets the running activity.</summary>
-        public Activity Activity { get; private set; }
 
         /// <summary>Gets the runtime's service of type <typeparamref name="T"/>, null if it has none.</summary>
         public T GetService<T>()
@@ -383,7 +345,7 @@ namespace System.Workflow.ComponentModel
         /// <summary>Runs a child activity to its end.</summary>
         public void ExecuteActivity(Activity activity)
         {
-            activity.Execute(new ActivityExecutionContext(activity, m_runtime));
+            activity.Execute(new ActivityExecutionContext(m_runtime));
         }
     }
 

@@ -209,7 +209,7 @@ namespace System.Workflow.Runtime
             Exception exception = null;
             try
             {
-                new ActivityExecutionContext(m_root, m_runtime).ExecuteActivity(m_root);
+                new ActivityExecutionContext(m_runtime).ExecuteActivity(m_root);
             }
             catch (Exception ex)
             {

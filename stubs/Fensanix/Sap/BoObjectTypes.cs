@@ -4,7 +4,5 @@ namespace SAPbobsCOM
     public enum BoObjectTypes
     {
         oOrders = 17,
-        oPurchaseInvoices = 18,
-        oPurchaseOrders = 22,
     }
 }

@@ -11,10 +11,8 @@ namespace Fensanix.Foundation.Diagnostics
         void Debug(object message);
         void Debug(object message, Exception exception);
         void DebugFormat(string format, params object[] args);
-        void Info(object message);
         void InfoFormat(string format, params object[] args);
         void Warn(object message);
-        void Warn(object message, Exception exception);
         void WarnFormat(string format, params object[] args);
         void Error(object message);
         void Error(object message, Exception exception);
@@ -43,10 +41,8 @@ namespace Fensanix.Foundation.Diagnostics
             public void Debug(object message) { m_log.Debug(message); }
             public void Debug(object message, Exception exception) { m_log.Debug(message, exception); }
             public void DebugFormat(string format, params object[] args) { m_log.DebugFormat(format, args); }
-            public void Info(object message) { m_log.Info(message); }
             public void InfoFormat(string format, params object[] args) { m_log.InfoFormat(format, args); }
             public void Warn(object message) { m_log.Warn(message); }
-            public void Warn(object message, Exception exception) { m_log.Warn(message, exception); }
             public void WarnFormat(string format, params object[] args) { m_log.WarnFormat(format, args); }
             public void Error(object message) { m_log.Error(message); }
             public void Error(object message, Exception exception) { m_log.Error(message, exception); }

@@ -36,11 +36,6 @@ namespace Fensanix.Foundation.Workflows.Parameters
         {
             return m_field == null ? m_value : (T)m_field.GetValue(m_owner);
         }
-
-        protected void SetField(T value)
-        {
-            m_field.SetValue(m_owner, value);
-        }
     }
 
     /// <summary>A named field of a workflow that its sub-flow reads and writes.</summary>
@@ -48,11 +43,6 @@ namespace Fensanix.Foundation.Workflows.Parameters
     {
         public ReadWriteBinder(string name, object owner, string fieldName) : base(name, owner, fieldName)
         {
-        }
-
-        public void Set(T value)
-        {
-            SetField(value);
         }
     }
 }
