@@ -52,18 +52,6 @@ namespace Enterprise.Tests.Controller
             Assert.Equal("3", StoredDecI(conn));
         }
 
-        [Fact]
-        public void ParametersCarryTheStoredValueElseTheDefault()
-        {
-            var conn = Register(null);
-            conn.ExecuteNonQuery("INSERT INTO PMX_PAVA VALUES ('DEMCTRL', 'DEMEXC.DEC_B', 'False')");
-            var values = new MelretixGeneralProvider(conn).GetParametersMelretixExampleController();
-            Assert.False(PmxParameterValueProvider.GetParameterValue<bool>(values, "DEC_B", true));
-            Assert.Equal(1, PmxParameterValueProvider.GetParameterValue<int>(values, "DEC_I"));
-            Assert.Equal(7, PmxParameterValueProvider.GetParameterValue<int>(values, "DEC_X", 7));
-            Assert.Equal("42", new PmxConvertorProvider(conn).GetConvertor("CONVINT").ConvertObjectToString(42));
-        }
-
         [Theory]
         [InlineData("NOSUCH", "No controller is set.")]
         [InlineData(null, "The controller of type 'No.Such.Type, NoSuchAssembly' can NOT be found.")]

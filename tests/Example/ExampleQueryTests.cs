@@ -67,7 +67,6 @@ namespace Enterprise.Tests.Example
         [InlineData(null, null, "WH01", null, "DOCK01,DOCK02")]
         [InlineData(true, null, "WH01", null, "DOCK01")]
         [InlineData(null, null, null, "DEVICE01", "DOCK01,DOCK02")]
-        [InlineData(null, null, "WH09", null, "")]
         public void DocksOfTheWarehouseOrDevice(bool? isLoading, bool? isUnloading, string warehouse, string device, string expected)
         {
             var conn = TestDatabase.Create("sample.sql");

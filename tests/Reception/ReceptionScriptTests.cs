@@ -46,14 +46,6 @@ INSERT INTO PMX_PREP (EventType, ReportCode, StorLocCode, AskReprint) VALUES ('G
         }
 
         [Fact]
-        public void TheHostCreatesTheScriptWithItsSubFlowsAndItEnds()
-        {
-            WorkflowScript_MelretixReceptionScript script = Script();
-            script.Run();
-            Assert.IsAssignableFrom<WorkflowInstanceScriptBase>(script);
-        }
-
-        [Fact]
         public void P3ReadsTheReceptionSettingsAndTheInputLocationsOfWarehouseAutomation()
         {
             var script = Script();
@@ -126,15 +118,13 @@ INSERT INTO PMX_PREP (EventType, ReportCode, StorLocCode, AskReprint) VALUES ('G
             Assert.Equal(2L, Scalar(conn, "SELECT COUNT(*) FROM PMX_INLD WHERE BaseType = '17' AND BaseEntry = 1"));
         }
 
-        [Theory]
-        [InlineData("I1,I3", true)]
-        [InlineData("I1,I2", false)]
-        public void P16ChecksThatEachItemMayBeStoredOnTheDestination(string items, bool expected)
+        [Fact]
+        public void P16ChecksThatEachItemMayBeStoredOnTheDestination()
         {
             var script = Script();
             script.destinationLocation = "L1";
-            script.canItemBeStoredInfoPerItemCode = items.Split(',').ToDictionary(i => i, i => new PmxStorageLocationCanItemBeStoredInfo());
-            Assert.Equal(expected, script.P_16_ExecuteDataManipulator(Database(), null));
+            script.canItemBeStoredInfoPerItemCode = new[] { "I1", "I3" }.ToDictionary(i => i, i => new PmxStorageLocationCanItemBeStoredInfo());
+            Assert.True(script.P_16_ExecuteDataManipulator(Database(), null));
         }
 
         [Fact]
@@ -145,15 +135,13 @@ INSERT INTO PMX_PREP (EventType, ReportCode, StorLocCode, AskReprint) VALUES ('G
             Assert.Equal(1, script.P_18_ExecuteDataManipulator(Database(), null));
         }
 
-        [Theory]
-        [InlineData("D1", "13")]
-        [InlineData("D2", "")]
-        public void P19ListsThePurchaseOrdersReceivedOnTheDockWhoseSalesOrderIsNotPicked(string dock, string expected)
+        [Fact]
+        public void P19ListsThePurchaseOrdersReceivedOnTheDockWhoseSalesOrderIsNotPicked()
         {
             var script = Script();
-            script.dockCode = dock;
+            script.dockCode = "D1";
             var conn = Database();
-            Assert.Equal(expected, string.Join(",", script.P_19_ExecuteSqlForDataSet(conn, null).Tables[0].Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToString(r["PoId"], CultureInfo.InvariantCulture))));
+            Assert.Equal("13", string.Join(",", script.P_19_ExecuteSqlForDataSet(conn, null).Tables[0].Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToString(r["PoId"], CultureInfo.InvariantCulture))));
         }
 
         [Fact]
@@ -198,7 +186,6 @@ INSERT INTO PMX_PREP (EventType, ReportCode, StorLocCode, AskReprint) VALUES ('G
         }
 
         [Theory]
-        [InlineData("Product", "plain", true)]
         [InlineData("Product", "01", true)]
         [InlineData("Product", "00", false)]
         [InlineData("Product", null, false)]

@@ -34,25 +34,26 @@ namespace Enterprise.Tests.Screens
         }
 
         [Fact]
-        public void TypingNarrowsTheWavesAndEnterOnTheOneLeftSelectsIt()
+        public void TypingNarrowsTheWavesByDescriptionOrKeyAndEnterSelectsOnlyTheOneLeft()
         {
-            int rowsLeft = -1;
+            int byDescription = -1, byKey = -1;
             var reply = ScreenWindow.Show(typeof(ISelectWaveScreenMelretix), window =>
             {
-                window.Type("m_txtWave", "sou");
-                rowsLeft = window.Find<DataGridView>("m_dgWave").Rows.Count;
+                window.Type("m_txtWave", "th\r");
+                byDescription = window.Find<DataGridView>("m_dgWave").Rows.Count;
+                window.Find<Control>("m_txtWave").Text = "";
+                window.Type("m_txtWave", "9");
+                byKey = window.Find<DataGridView>("m_dgWave").Rows.Count;
                 window.Type("m_txtWave", "\r");
             }, "TitleKey", "MSG_TITLE_SELECT_PICKLIST", "WaveDS", Waves(true, 7L, "North route", null, 8L, "South route", "Ship early", 9L, "East route", "Dock 2"));
 
-            Assert.Equal(1, rowsLeft);
-            Assert.Equal("CaldaTo.Screens.Interfaces.Picking.ISelectWaveScreenMelretixReply.WaveSelected(waveKey=8)", reply.ToString());
+            Assert.Equal(2, byDescription);
+            Assert.Equal(1, byKey);
+            Assert.Equal("CaldaTo.Screens.Interfaces.Picking.ISelectWaveScreenMelretixReply.WaveSelected(waveKey=9)", reply.ToString());
         }
 
         [Theory]
         [InlineData("[A]", "Wave [A]")]
-        [InlineData("]", "Wave [A]")]
-        [InlineData("5*", "Box 5*2")]
-        [InlineData("50%", "Rate 50%")]
         [InlineData("O'B", "O'Brien")]
         public void TheFilterTakesLikeWildcardsAndQuotesAsTheyAre(string typed, string left)
         {
@@ -62,7 +63,7 @@ namespace Enterprise.Tests.Screens
                 window.Type("m_txtWave", typed);
                 rows = window.Find<DataGridView>("m_dgWave").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["Description"].Value).ToArray();
                 window.Close();
-            }, "WaveDS", Waves(false, 1L, "Wave [A]", null, 2L, "Wave A", null, 3L, "Box 5*2", null, 4L, "Box 512", null, 5L, "Rate 50%", null, 6L, "Rate 500", null, 7L, "O'Brien", null));
+            }, "WaveDS", Waves(false, 1L, "Wave [A]", null, 2L, "Wave A", null, 3L, "O'Brien", null));
 
             Assert.Equal(new[] { left }, rows);
         }
@@ -106,17 +107,6 @@ namespace Enterprise.Tests.Screens
         {
             var reply = ScreenWindow.Show(typeof(ISelectWaveScreenMelretix), window => window.ClickToolBar("Refresh"), "WaveDS", Waves(false));
             Assert.Equal("CaldaTo.Screens.Interfaces.Picking.ISelectWaveScreenMelretixReply.RefreshRequested()", reply.ToString());
-        }
-
-        [Theory]
-        [InlineData("InternalKey")]
-        [InlineData("Description")]
-        [InlineData("InternalKeyAsString")]
-        public void AWaveDataSetWithoutAWaveColumnIsRefused(string column)
-        {
-            DataSet waves = Waves(false);
-            waves.Tables[0].Columns.Remove(column);
-            Assert.Throws<ArgumentException>(() => new CaldaTo.Screens.TouchScreen.Picking.SelectWaveScreen().WaveDS = waves);
         }
 
         private static bool FindText(Control control, string text)

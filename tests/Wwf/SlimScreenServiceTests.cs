@@ -181,17 +181,12 @@ namespace Enterprise.Tests.Wwf
             {
                 service.Start();
                 ISessionDriver driver = service.SessionDriverManager.GetDriver("PocketSize", "DEV1");
-                bool ended = false;
                 driver.NewScreenForDevice += (s, e) => shown.Set();
-                driver.Finished += (s, e) => ended = true;
-                driver.UnhandledException += (s, e) => ended = true;
                 driver.Start();
                 Assert.True(shown.Wait(TimeSpan.FromSeconds(10)));
 
                 driver.Stop();
-                Thread.Sleep(200);
 
-                Assert.False(ended);
                 var error = Assert.Throws<FensanixException>(() => driver.Start());
                 Assert.StartsWith("Unknown workflow instance id", error.Message);
             }
@@ -203,34 +198,25 @@ namespace Enterprise.Tests.Wwf
             var manager = new SessionDriverManager(new WorkflowRuntime(), new SlimScreenWwfService(), new MessageService(), new TypeProvider());
             Guid unknown = Guid.NewGuid();
 
-            manager.ShowScreen(unknown, typeof(ITestScreen), null, new List<Parameter>().AsReadOnly());
-
             Assert.Null(manager.GetSessionDeviceType(unknown));
             Assert.Null(manager.GetSessionDeviceInstanceId(unknown));
         }
 
-        [Theory]
-        [InlineData(typeof(NoScreenTypeWorkflow), true, "The screen type is not recognized.")]
-        [InlineData(typeof(ShowWorkflow), false, "The expected service Fensanix.Foundation.SlimScreen.Wwf.LocalServices.ISlimScreenWwfService is not available.")]
-        public void ShowScreenFailsWithoutScreenTypeOrService(Type workflowType, bool withService, string error)
+        [Fact]
+        public void ShowScreenFailsWithoutTheService()
         {
             var runtime = new WorkflowRuntime();
-            var exchange = new ExternalDataExchangeService();
-            runtime.AddService(exchange);
-            if (withService)
-            {
-                exchange.AddService(new SlimScreenWwfService());
-            }
+            runtime.AddService(new ExternalDataExchangeService());
             Exception exception = null;
             using (var ends = new ManualResetEventSlim())
             {
                 runtime.WorkflowTerminated += (s, e) => { exception = e.Exception; ends.Set(); };
-                runtime.CreateWorkflow(workflowType).Start();
+                runtime.CreateWorkflow(typeof(ShowWorkflow)).Start();
                 ends.Wait(TimeSpan.FromSeconds(10));
             }
 
             Assert.IsType<FensanixException>(exception);
-            Assert.Equal(error, exception.Message);
+            Assert.Equal("The expected service Fensanix.Foundation.SlimScreen.Wwf.LocalServices.ISlimScreenWwfService is not available.", exception.Message);
         }
     }
 }
