@@ -22,7 +22,7 @@ namespace Enterprise.Tests.Controller
         }
 
         /// <summary>Registers the controller as the example workflow (006) does.</summary>
-        private static SboConnection Register(string extensionType)
+        private static SboConnection Register()
         {
             var conn = TestDatabase.Create();
             var updater = new PmxDbVersionUpdaterProvider(conn);
@@ -31,10 +31,6 @@ namespace Enterprise.Tests.Controller
             updater.AddUpdateExtensionParameter("DEMEXC.DEC_B", "Example of boolean? (Y/N)", "DEMEXC", "CONVBOOL", "True", "DEC_B");
             updater.AddUpdateExtensionParameter("DEMEXC.DEC_I", "Example of int", "DEMEXC", "CONVINT", "1", "DEC_I");
             updater.AddUpdateProperty("DEMCTRL", "Melretix example controller", "DEMCONTR", "DEMEXC");
-            if (extensionType != null)
-            {
-                conn.ExecuteNonQuery("UPDATE PMX_EXTE SET Type = @p0", extensionType);
-            }
             return conn;
         }
 
@@ -46,22 +42,20 @@ namespace Enterprise.Tests.Controller
         [Fact]
         public void EachCallRaisesTheStoredIntByOne()
         {
-            var conn = Register(null);
+            var conn = Register();
             new MelretixGeneralProvider(conn).TestMethod(1);
             new MelretixGeneralProvider(conn).TestMethod(1);
             Assert.Equal("3", StoredDecI(conn));
         }
 
         [Theory]
-        [InlineData("NOSUCH", "No controller is set.")]
-        [InlineData(null, "The controller of type 'No.Such.Type, NoSuchAssembly' can NOT be found.")]
-        public void AMissingExtensionOrTypeIsLoggedAndNothingRuns(string extensionCode, string error)
+        [InlineData("UPDATE PMX_PROP SET ExtensionCode = 'NOSUCH'", "No controller is set.")]
+        [InlineData("DELETE FROM PMX_PROP", "No controller is set.")]
+        [InlineData("UPDATE PMX_EXTE SET Type = 'No.Such.Type, NoSuchAssembly'", "The controller of type 'No.Such.Type, NoSuchAssembly' can NOT be found.")]
+        public void AMissingPropertyExtensionOrTypeIsLoggedAndNothingRuns(string change, string error)
         {
-            var conn = Register(extensionCode == null ? "No.Such.Type, NoSuchAssembly" : null);
-            if (extensionCode != null)
-            {
-                conn.ExecuteNonQuery("UPDATE PMX_PROP SET ExtensionCode = @p0", extensionCode);
-            }
+            var conn = Register();
+            conn.ExecuteNonQuery(change);
             new MelretixGeneralProvider(conn).TestMethod(1);
             Assert.Null(StoredDecI(conn));
             Assert.Contains(error, m_log.GetEvents().Select(e => e.RenderedMessage));

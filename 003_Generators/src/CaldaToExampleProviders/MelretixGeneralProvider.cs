@@ -45,7 +45,7 @@ namespace CaldaToExample.Providers
                         PmxProperty propertyMelretixExampleController = propertyProvider.GetBO(MelretixPropertyCodes.MELRETIX_EXAMPLE_CONTROLLER);
                         PmxExtensionProvider extensionProvider = new PmxExtensionProvider(this.Connection);
 
-                        using (PmxExtension melretixExampleControllerExtension = extensionProvider.GetBO(propertyMelretixExampleController.ExtensionCode))
+                        using (PmxExtension melretixExampleControllerExtension = propertyMelretixExampleController == null ? null : extensionProvider.GetBO(propertyMelretixExampleController.ExtensionCode))
                         {
                             if (melretixExampleControllerExtension != null)
                             {
