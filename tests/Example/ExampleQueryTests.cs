@@ -39,7 +39,7 @@ namespace Enterprise.Tests.Example
 
         [Theory]
         [InlineData("MOVLOC01", "C001", "ITEM01,ITEM02,SERVICE")]
-        [InlineData("MOVLOC01", null, "ITEM01,ITEM02")]
+        [InlineData("MOVLOC01", null, "ITEM01,ITEM02,SERVICE")]
         [InlineData(null, "C001", "SERVICE")]
         public void PackingLinesAtTheScannedLocationsPlusNonInventoryLines(string location, string cardCode, string expected)
         {

@@ -1147,14 +1147,21 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
                 builder.Append("\r\n  AND ");
                 builder.Append(builder.AsIdentifier("PMX_LPLM", "InternalKey"));
                 builder.Append(" IS NULL ");
-                builder.Append("\r\n  AND ");
-                builder.Append(builder.AsIdentifier("PMX_PLHE", "CardCode"));
-                builder.Append(" = ");
-                builder.Append(SqlCommandHelper.FormatAndEscapeColumnValue(cardCode, CultureInfo.InvariantCulture));
-                builder.Append("\r\n  AND ");
-                builder.Append(builder.AsIdentifier("PMX_PLHE", "CardName"));
-                builder.Append(" = ");
-                builder.Append(SqlCommandHelper.FormatAndEscapeColumnValue(cardName, CultureInfo.InvariantCulture));
+                if (!string.IsNullOrEmpty(cardCode))
+                {
+                    builder.Append("\r\n  AND ");
+                    builder.Append(builder.AsIdentifier("PMX_PLHE", "CardCode"));
+                    builder.Append(" = ");
+                    builder.Append(SqlCommandHelper.FormatAndEscapeColumnValue(cardCode, CultureInfo.InvariantCulture));
+                }
+
+                if (!string.IsNullOrEmpty(cardName))
+                {
+                    builder.Append("\r\n  AND ");
+                    builder.Append(builder.AsIdentifier("PMX_PLHE", "CardName"));
+                    builder.Append(" = ");
+                    builder.Append(SqlCommandHelper.FormatAndEscapeColumnValue(cardName, CultureInfo.InvariantCulture));
+                }
                 builder.Append("\r\n  AND ");
                 builder.Append(builder.AsIdentifier("PMX_PLHE", "MoveToWarehouse"));
                 if (!string.IsNullOrEmpty(moveToWarehouse))
