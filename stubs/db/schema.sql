@@ -103,7 +103,8 @@ ALTER TABLE POR1 ADD COLUMN U_TORDENIA_SENU TEXT;
 CREATE TABLE OPCH (DocEntry INTEGER PRIMARY KEY, DocNum INT, ObjType TEXT DEFAULT '18', CardCode TEXT, CardName TEXT, NumAtCard TEXT, DocStatus TEXT, InvntSttus TEXT,
   CANCELED TEXT DEFAULT 'N', isIns TEXT);
 CREATE TABLE PCH1 (DocEntry INT, LineNum INT, ObjType TEXT DEFAULT '18', ItemCode TEXT, U_PMX_SULR TEXT, LineStatus TEXT, InvntSttus TEXT, BaseType INT, BaseEntry INT,
-  BaseLine INT, OpenCreQty REAL, OpenInvQty REAL, NumPerMsr REAL, UomEntry INT, UomCode TEXT, unitMsr TEXT, PRIMARY KEY (DocEntry, LineNum));
+  BaseLine INT, OpenCreQty REAL, OpenInvQty REAL, NumPerMsr REAL, UomEntry INT, UomCode TEXT, unitMsr TEXT, WhsCode TEXT, U_TORDENIA_BATC TEXT, U_TORDENIA_BAT2 TEXT,
+  U_TORDENIA_BBDT TEXT, U_TORDENIA_SENU TEXT, PRIMARY KEY (DocEntry, LineNum));
 CREATE TABLE OPDN (DocEntry INTEGER PRIMARY KEY, DocNum INT, ObjType TEXT, CardCode TEXT, NumAtCard TEXT, ContainerDocEntry INT, PickListType TEXT);
 CREATE TABLE PDN1 (DocEntry INT, LineNum INT, ItemCode TEXT, Quantity REAL, BaseType TEXT, BaseEntry INT, BaseLine INT, ItemTransactionalInfoKey INT,
   LogUnitIdentKey INT, StorLocCode TEXT, PRIMARY KEY (DocEntry, LineNum));

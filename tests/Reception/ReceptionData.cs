@@ -8,7 +8,7 @@ namespace Enterprise.Tests.Reception
     /// <summary>
     /// A company database for the reception: suppliers S1, S2; items I1 (purchase, box barcode 1110), I2 (sale, frozen, carrier), I3 (carrier,
     /// purchase and sale), I4 (not an inventory item); purchase orders 10 (S1, W1), 11 (S2, W2), 12 (closed), 13 (S1, line 0 from sales order 1);
-    /// reserve invoice 20; docks D1..D4 and locations L1..L3 in warehouses PW1 (W1) and PW2 (W2); stock on L1 and D1 (unit 100, received on 13).
+    /// reserve invoice 20 (W1); containers 30 (order 11), 31 (order 13); docks D1..D4 and locations L1..L3 in warehouses PW1 (W1) and PW2 (W2); stock on L1 and D1 (unit 100, received on 13).
     /// </summary>
     internal static class ReceptionData
     {
@@ -28,9 +28,9 @@ INSERT INTO POR1 (DocEntry, LineNum, ObjType, ItemCode, LineStatus, WhsCode, Bas
  (11, 0, '22', 'I2', 'O', 'W2', NULL, NULL, NULL, 4, 4, 4, 1, -1, 'pc', NULL), (12, 0, '22', 'I1', 'C', 'W1', NULL, NULL, NULL, 1, 0, 0, 1, -1, 'pc', NULL),
  (13, 0, '22', 'I1', 'O', 'W1', 17, 1, 0, 5, 5, 5, 1, -1, 'pc', NULL), (13, 1, '22', 'I3', 'O', 'W1', NULL, NULL, NULL, 1, 1, 1, 1, -1, 'pc', NULL);
 INSERT INTO OPCH (DocEntry, DocNum, CardCode, CardName, NumAtCard, DocStatus, InvntSttus, isIns) VALUES (20, 120, 'S1', 'Supplier one', 'R20', 'O', 'O', 'Y');
-INSERT INTO PCH1 (DocEntry, LineNum, ItemCode, LineStatus, InvntSttus, BaseType, BaseEntry, BaseLine, OpenCreQty, OpenInvQty, NumPerMsr, UomEntry, unitMsr) VALUES
- (20, 0, 'I1', 'O', 'O', 22, 13, 0, 4, 4, 1, -1, 'pc');
-INSERT INTO TORDENIA_COLI (DocEntry, BaseType, BaseEntry, BaseLine) VALUES (30, '22', 11, 0);
+INSERT INTO PCH1 (DocEntry, LineNum, ItemCode, LineStatus, InvntSttus, BaseType, BaseEntry, BaseLine, OpenCreQty, OpenInvQty, NumPerMsr, UomEntry, unitMsr, WhsCode) VALUES
+ (20, 0, 'I1', 'O', 'O', 22, 13, 0, 4, 4, 1, -1, 'pc', 'W1');
+INSERT INTO TORDENIA_COLI (DocEntry, BaseType, BaseEntry, BaseLine) VALUES (30, '22', 11, 0), (31, '22', 13, 0), (31, '22', 13, 1);
 INSERT INTO OUOM (UomEntry, UomCode, UomName) VALUES (1, 'PC', 'Piece'), (2, 'BOX', 'Box');
 INSERT INTO OWHS (WhsCode, U_PMX_IMBP) VALUES ('W1', 'Y'), ('W2', 'Y');
 INSERT INTO PMX_OSWH (Code, Name, SboWhsCode) VALUES ('PW1', 'Warehouse one', 'W1'), ('PW2', 'Warehouse two', 'W2');

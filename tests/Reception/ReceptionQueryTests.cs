@@ -29,7 +29,7 @@ namespace Enterprise.Tests.Reception
         [InlineData(null, null, false, false, null, "110,111,113")]
         [InlineData("S1", null, false, false, null, "110,113")]
         [InlineData(null, "222", false, false, null, "111")]
-        [InlineData(null, null, false, false, "W2", "111")]
+        [InlineData(null, null, false, true, "W2", "111")]
         [InlineData(null, null, true, false, null, "113")]
         [InlineData(null, null, false, true, null, "120,110,111,113")]
         public void OpenPurchaseOrdersAndReserveInvoices(string cardCode, string gtin, bool crossDocking, bool reserveInvoices, string warehouse, string expected)
@@ -51,8 +51,10 @@ namespace Enterprise.Tests.Reception
         [InlineData(null, null, "22", 10, null, PackagingUnit.InventoryPackagingUnit, false, true, false, null, false, "I3,I1")]
         [InlineData(null, null, "22", 10, null, PackagingUnit.InventoryPackagingUnit, false, false, false, null, true, "I1,I3+open")]
         [InlineData(null, null, "22", 13, null, PackagingUnit.InventoryPackagingUnit, false, false, true, null, false, "I1+open")]
-        [InlineData(null, null, "18", 20, null, PackagingUnit.InventoryPackagingUnit, false, false, false, null, false, "I1+open")]
+        [InlineData(null, null, "18", 20, null, PackagingUnit.InventoryPackagingUnit, false, false, false, null, true, "I1+open")]
+        [InlineData(null, null, null, 0, null, PackagingUnit.InventoryPackagingUnit, false, false, false, null, true, "I1,I2,I3")]
         [InlineData(null, null, null, 0, null, PackagingUnit.InventoryPackagingUnit, false, false, false, 30, false, "I2+open")]
+        [InlineData(null, null, null, 0, null, PackagingUnit.InventoryPackagingUnit, false, false, true, 31, false, "I1+open")]
         public void ItemsToReceive(string vendor, string gtin, string docType, int docEntry, string cardCode, PackagingUnit unit, bool noFrozen, bool distinct, bool crossDocking,
             int? container, bool lineColumns, string expected)
         {

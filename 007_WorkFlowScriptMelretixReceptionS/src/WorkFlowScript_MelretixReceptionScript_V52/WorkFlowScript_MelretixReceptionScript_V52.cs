@@ -492,7 +492,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
                         continue;
                     }
 
-                    DataRow[] poRows = dsProducts.Tables[0].Select(KnownDataSets.ProductDataSet.Columns.PRODUCT_CODE.Name + "= '" + item.ItemCode + "'");
+                    DataRow[] poRows = dsProducts.Tables[0].Select(KnownDataSets.ProductDataSet.Columns.PRODUCT_CODE.Name + "= '" + item.ItemCode.Replace("'", "''") + "'");
                     double quantityLeft = item.Quantity;
                     for (int i = 0; i < poRows.Length; i++)
                     {
@@ -534,7 +534,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
                         continue;
                     }
 
-                    DataRow[] poRows = dsProducts.Tables[0].Select(KnownDataSets.ProductDataSet.Columns.PRODUCT_CODE.Name + "= '" + item.ItemCode + "'");
+                    DataRow[] poRows = dsProducts.Tables[0].Select(KnownDataSets.ProductDataSet.Columns.PRODUCT_CODE.Name + "= '" + item.ItemCode.Replace("'", "''") + "'");
                     double quantityLeft = item.Quantity;
                     for (int i = 0; i < poRows.Length; i++)
                     {
@@ -567,7 +567,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
             double toReceive = 0;
             if (dsProducts != null && dsProducts.Tables[0].Columns.Contains("OpenCreQty"))
             {
-                DataRow[] poRows = dsProducts.Tables[0].Select(string.Format("{0} = '{1}'", KnownDataSets.ProductDataSet.Columns.PRODUCT_CODE.Name, itemCode));
+                DataRow[] poRows = dsProducts.Tables[0].Select(string.Format("{0} = '{1}'", KnownDataSets.ProductDataSet.Columns.PRODUCT_CODE.Name, itemCode.Replace("'", "''")));
 
                 toReceive = 0;
                 for (int i = 0; i < poRows.Length; i++)

@@ -183,6 +183,12 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts {
                             SqlCommandHelper.FormatAndEscapeColumnValue(cardCode, CultureInfo.InvariantCulture));
                     }
 
+                    if (!String.IsNullOrEmpty(sboWarehouseCode)) {
+                        query.AppendFormat(" AND {0} = {1}",
+                            SqlCommandHelper.EscapeTableColumnName("PCH1", "WhsCode"),
+                            SqlCommandHelper.FormatAndEscapeColumnValue(sboWarehouseCode, CultureInfo.InvariantCulture));
+                    }
+
                     if (gtin != null && gtin.Trim() != "") {
                         query.Append(" AND ");
                         SboCommands.AddWhereClauseSearchForBarcodePackagingType(query, gtin);

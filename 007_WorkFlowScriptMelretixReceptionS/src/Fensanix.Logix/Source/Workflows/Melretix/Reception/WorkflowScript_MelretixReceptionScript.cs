@@ -44,6 +44,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
                             throw new ArgumentException("Only PurchaseOrder or Purchase(Reserve)Invoice supported", "purDocEntry.DocType");
                     }
                 }
+                addLineNumberBatchAndSerialNumberColumns &= purchaseDocRef != null || containerDocEntry != null;
                 var builder = dbTool.GetQueryBuilder();
                 builder.Append("SELECT ");
 
@@ -53,7 +54,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
                 }
                 else if (addLineNumberBatchAndSerialNumberColumns)
                 {
-                    builder.AddTableColumnNameWithAs("POR1", "LineNum", KnownDataSets.ProductDataSet.Columns.LINE_NUMBER.Name);
+                    builder.AddTableColumnNameWithAs(purLinesTable, "LineNum", KnownDataSets.ProductDataSet.Columns.LINE_NUMBER.Name);
                     builder.Append(", ");
                 }
 
@@ -118,14 +119,14 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
                 if (!distinct && addLineNumberBatchAndSerialNumberColumns)
                 {
                     builder.Append(", ");
-                    builder.AddTableColumnNameWithAs("POR1", "U_TORDENIA_BATC", KnownDataSets.ProductDataSet.Columns.BATCH1.Name);
+                    builder.AddTableColumnNameWithAs(purLinesTable, "U_TORDENIA_BATC", KnownDataSets.ProductDataSet.Columns.BATCH1.Name);
                     builder.Append(", ");
-                    builder.AddTableColumnNameWithAs("POR1", "U_TORDENIA_BAT2", KnownDataSets.ProductDataSet.Columns.BATCH2.Name);
+                    builder.AddTableColumnNameWithAs(purLinesTable, "U_TORDENIA_BAT2", KnownDataSets.ProductDataSet.Columns.BATCH2.Name);
                     builder.Append(", ");
 
-                    builder.AddTableColumnNameWithAs("POR1", "U_TORDENIA_BBDT", KnownDataSets.ProductDataSet.Columns.BEST_BEFORE_DATE.Name);
+                    builder.AddTableColumnNameWithAs(purLinesTable, "U_TORDENIA_BBDT", KnownDataSets.ProductDataSet.Columns.BEST_BEFORE_DATE.Name);
                     builder.Append(", ");
-                    builder.AddTableColumnNameWithAs("POR1", "U_TORDENIA_SENU", KnownDataSets.ProductDataSet.Columns.SERIAL_NUMBER_INFO.Name);
+                    builder.AddTableColumnNameWithAs(purLinesTable, "U_TORDENIA_SENU", KnownDataSets.ProductDataSet.Columns.SERIAL_NUMBER_INFO.Name);
                 }
 
                 builder.Append("\r\n FROM ");
@@ -319,7 +320,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
                     builder.GetFrozenItemFilterSQLWherePart(" AND ");
                 }
 
-                if (crossDocking && purchaseDocRef.DocType == "22")
+                if (crossDocking && (purchaseDocRef != null ? purchaseDocRef.DocType == "22" : containerDocEntry != null))
                 {
                     builder.AppendFormat(
                         "\r\n AND {0} = {1}",
