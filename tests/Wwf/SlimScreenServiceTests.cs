@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Threading;
 using System.Workflow.Activities;
 using System.Workflow.ComponentModel;
@@ -137,6 +139,8 @@ namespace Enterprise.Tests.Wwf
                 driver.UnhandledException += (s, e) => { ended = e.Exception.Message + " " + e.Exception.InnerException.Message; ends.Set(); };
                 driver.Start();
                 ends.Wait(TimeSpan.FromSeconds(10));
+                // The ended session's driver is no longer kept.
+                Assert.Empty((IDictionary)typeof(SessionDriverManager).GetField("m_drivers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service.SessionDriverManager));
             }
             end = ended;
             return screens;

@@ -192,6 +192,7 @@ namespace Fensanix.Foundation.SlimScreen.Wwf
             }
             else
             {
+                m_drivers.Remove(workflowId);
                 // Launch a user-friendly error
                 FensanixException exception = new FensanixException(FensanixErrors.UnhandledExceptionInWorkflow(s_log), e.Exception);
                 session.ProcessUnhandledException(exception);
@@ -214,6 +215,7 @@ namespace Fensanix.Foundation.SlimScreen.Wwf
             }
             else
             {
+                m_drivers.Remove(workflowId);
                 session.FinishSession();
                 s_log.Debug("m_workflowRuntime_WorkflowCompleted -- Done");
             }
