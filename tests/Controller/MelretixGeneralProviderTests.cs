@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Controller
 {
-    /// <summary>J1: the controller that DEMCTRL configures.</summary>
+    /// <summary>The controller that DEMCTRL configures.</summary>
     public class MelretixGeneralProviderTests
     {
         private readonly MemoryAppender m_log = new MemoryAppender();

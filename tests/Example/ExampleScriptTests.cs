@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Example
 {
-    /// <summary>J5: the example workflow on the host's engine, its device answering from scripted replies.</summary>
+    /// <summary>The example workflow on the host's engine, its device answering from scripted replies.</summary>
     public class ExampleScriptTests
     {
         private static string Run(SboConnection conn, params string[] replies)

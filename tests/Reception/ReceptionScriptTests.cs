@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Reception
 {
-    /// <summary>J10: the reception script as the host creates it, its data manipulators (P_*) on the stand-in database, and its barcode checks.</summary>
+    /// <summary>The reception script as the host creates it, its data manipulators (P_*) on the stand-in database, and its barcode checks.</summary>
     public class ReceptionScriptTests
     {
         /// <summary>The reception's parameters (property PDNGEN): PD-ASIB and PD-CDPLT set, PD-ERBI and PD-AEOQ at their defaults; the reports of the events.</summary>

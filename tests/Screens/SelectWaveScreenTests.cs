@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Screens
 {
-    /// <summary>J3: the select-wave screen as the device shows it.</summary>
+    /// <summary>The select-wave screen as the device shows it.</summary>
     public class SelectWaveScreenTests
     {
         private static DataSet Waves(bool customDescrColumn, params object[] keysDescriptionsAndCustom)

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Screens
 {
-    /// <summary>J2 and J4: the Melretix message screen and the packing main screen as the device shows them.</summary>
+    /// <summary>The Melretix message screen and the packing main screen as the device shows them.</summary>
     public class ShowMessageAndPackingScreenTests
     {
         [Fact]

@@ -19,7 +19,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Wwf
 {
-    /// <summary>J8: the G2 bridge; J9: designer support; the rules of ProcessScreenReplyActivity.</summary>
+    /// <summary>The G2 bridge, designer support, the rules of ProcessScreenReplyActivity.</summary>
     public class G2AndDesignerTests
     {
         public class G2Workflow : SequentialWorkflowActivity
