@@ -49,12 +49,12 @@ namespace CaldaToExample.Providers
                         {
                             if (melretixExampleControllerExtension != null)
                             {
-                                string cusMelretixExampleControllerType = melretixExampleControllerExtension.Type;
-                                s_melretixExampleControllerType = Type.GetType(cusMelretixExampleControllerType);
+                                string controllerTypeName = melretixExampleControllerExtension.Type;
+                                s_melretixExampleControllerType = Type.GetType(controllerTypeName);
 
                                 if (s_melretixExampleControllerType == null)
                                 {
-                                    s_log.ErrorFormat("The controller of type '{0}' can NOT be found.", cusMelretixExampleControllerType);
+                                    s_log.ErrorFormat("The controller of type '{0}' can NOT be found.", controllerTypeName);
                                 }
                             }
                             else
@@ -68,9 +68,9 @@ namespace CaldaToExample.Providers
 
             if (s_melretixExampleControllerType != null)
             {
-                IMelretixExampleController demexc = (IMelretixExampleController)Activator.CreateInstance(s_melretixExampleControllerType);
-                demexc.Connection = this.Connection;
-                return demexc;
+                IMelretixExampleController controller = (IMelretixExampleController)Activator.CreateInstance(s_melretixExampleControllerType);
+                controller.Connection = this.Connection;
+                return controller;
             }
 
             return null;
@@ -84,12 +84,12 @@ namespace CaldaToExample.Providers
 
         public void TestMethod(int key)
         {
-            IMelretixExampleController dController = this.GetMelretixExampleController();
-            Dictionary<string, PmxParameterValue> dControllerParams = this.GetParametersMelretixExampleController();
+            IMelretixExampleController controller = this.GetMelretixExampleController();
+            Dictionary<string, PmxParameterValue> controllerParameters = this.GetParametersMelretixExampleController();
 
-            if (dController != null && dControllerParams != null)
+            if (controller != null && controllerParameters != null)
             {
-                dController.TestMethod(dControllerParams, key);
+                controller.TestMethod(controllerParameters, key);
             }
         }
         #endregion methods

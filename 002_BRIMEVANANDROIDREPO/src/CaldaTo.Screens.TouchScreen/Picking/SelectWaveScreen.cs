@@ -148,11 +148,11 @@ namespace CaldaTo.Screens.TouchScreen.Picking
 				EnableToolBarButtons(ToolBarButtons.CancelBack | ToolBarButtons.ConfirmForward | ToolBarButtons.ManualRefresh);
 
                 //custom DataGridViewRowRenderer
-                var wavvisualizerRenderer = new DataGridControlRowRenderer(typeof(WaveVisualizer));
-                wavvisualizerRenderer.PropertyMappings.Add(new DataGridControlRowRendererPropertyMapping(KnownDataSets.WaveDataSet.Columns.INTERNAL_KEY.Name, "WaveNumber"));
-                wavvisualizerRenderer.PropertyMappings.Add(new DataGridControlRowRendererPropertyMapping(KnownDataSets.WaveDataSet.Columns.DESCRIPTION.Name, "WaveDescription"));
-                wavvisualizerRenderer.PropertyMappings.Add(new DataGridControlRowRendererPropertyMapping(KnownDataSets.WaveDataSet.Columns.CUSTOM_DESCR.Name, "WaveCustomDescription"));
-                m_dgWave.ControlRowRenderer = wavvisualizerRenderer;
+                var waveVisualizerRenderer = new DataGridControlRowRenderer(typeof(WaveVisualizer));
+                waveVisualizerRenderer.PropertyMappings.Add(new DataGridControlRowRendererPropertyMapping(KnownDataSets.WaveDataSet.Columns.INTERNAL_KEY.Name, "WaveNumber"));
+                waveVisualizerRenderer.PropertyMappings.Add(new DataGridControlRowRendererPropertyMapping(KnownDataSets.WaveDataSet.Columns.DESCRIPTION.Name, "WaveDescription"));
+                waveVisualizerRenderer.PropertyMappings.Add(new DataGridControlRowRendererPropertyMapping(KnownDataSets.WaveDataSet.Columns.CUSTOM_DESCR.Name, "WaveCustomDescription"));
+                m_dgWave.ControlRowRenderer = waveVisualizerRenderer;
             }
 
         /// <summary>

@@ -25,10 +25,10 @@ namespace CaldaToExample.Generators.ExampleController
             int iv = PmxParameterValueProvider.GetParameterValue<int>(parameters, MelretixExtensionParameterCodes.MELRETIX_EXAMPLE_CONTROLLER_INT);
             PmxParameterValue pp = parameters[MelretixExtensionParameterCodes.MELRETIX_EXAMPLE_CONTROLLER_INT];
             PmxConvertorProvider cp = new PmxConvertorProvider(Connection);
-            PmxParameterValueProvider pp2 = new PmxParameterValueProvider(Connection);
+            PmxParameterValueProvider parameterValueProvider = new PmxParameterValueProvider(Connection);
             IConvertor convertor = cp.GetConvertor(pp.ConvertorCode);
             pp.ParameterValue = convertor.ConvertObjectToString((iv + 1));
-            pp2.UpdateBO(pp, false, false);
+            parameterValueProvider.UpdateBO(pp, false, false);
         }
     }
 }
