@@ -162,8 +162,7 @@ namespace Fensanix.Foundation.SlimScreen.Wwf
                 s_log.Debug("OnFinished -- No subscribers => Nothing to do");
                 return;
             }
-            EventArgs eventArgs = EventArgs.Empty; // there are no initialization params in this case
-            handler(this, eventArgs);
+            handler(this, EventArgs.Empty);
             s_log.Debug("OnFinished -- Done");
         }
 
@@ -180,8 +179,7 @@ namespace Fensanix.Foundation.SlimScreen.Wwf
                 s_log.Debug("OnUnhandledException -- No subscribers => Nothing to do");
                 return;
             }
-            UnhandledExceptionEventArgs eventArgs = new UnhandledExceptionEventArgs(exception);
-            handler(this, eventArgs);
+            handler(this, new UnhandledExceptionEventArgs(exception));
             s_log.Debug("OnUnhandledException -- Done");
         }
 

@@ -161,8 +161,7 @@ namespace Fensanix.Foundation.SlimScreen.Wwf
 
         internal void AbortWorkflowInstance(Guid instanceId)
         {
-            WorkflowInstance instance = m_workflowRuntime.GetWorkflow(instanceId);
-            instance.Abort();
+            m_workflowRuntime.GetWorkflow(instanceId).Abort();
         }
 
         internal void ProcessScreenReply(Guid workflowId, Message message)
@@ -185,8 +184,8 @@ namespace Fensanix.Foundation.SlimScreen.Wwf
             s_log.Debug("m_workflowRuntime_WorkflowTerminated -- Start");
 
             Guid workflowId = e.WorkflowInstance.InstanceId;
-            SessionDriver session = FindSessionDriver(workflowId);
-            if (session == null)
+            SessionDriver driver = FindSessionDriver(workflowId);
+            if (driver == null)
             {
                 s_log.WarnFormat("m_workflowRuntime_WorkflowTerminated -- No driver found for workflow instance {0}", workflowId);
             }
@@ -195,7 +194,7 @@ namespace Fensanix.Foundation.SlimScreen.Wwf
                 m_drivers.Remove(workflowId);
                 // Launch a user-friendly error
                 FensanixException exception = new FensanixException(FensanixErrors.UnhandledExceptionInWorkflow(s_log), e.Exception);
-                session.ProcessUnhandledException(exception);
+                driver.ProcessUnhandledException(exception);
 
                 s_log.Debug("m_workflowRuntime_WorkflowTerminated -- Done");
             }
@@ -208,15 +207,15 @@ namespace Fensanix.Foundation.SlimScreen.Wwf
             s_log.Debug("m_workflowRuntime_WorkflowCompleted -- Start");
 
             Guid workflowId = e.WorkflowInstance.InstanceId;
-            SessionDriver session = FindSessionDriver(workflowId);
-            if (session == null)
+            SessionDriver driver = FindSessionDriver(workflowId);
+            if (driver == null)
             {
                 s_log.WarnFormat("m_workflowRuntime_WorkflowCompleted -- No driver found for workflow instance {0}", workflowId);
             }
             else
             {
                 m_drivers.Remove(workflowId);
-                session.FinishSession();
+                driver.FinishSession();
                 s_log.Debug("m_workflowRuntime_WorkflowCompleted -- Done");
             }
         }

@@ -133,7 +133,7 @@ namespace Fensanix.Foundation.SlimScreen.Wwf.Activities
         internal void GetPropertyDescriptors(IDictionary properties)
         {
             s_log.Debug("GetPropertyDescriptors -- Start");
-            Message     message     = GetMesagePrototype();
+            Message     message     = GetMessagePrototype();
 
             if (message == null)
             {
@@ -162,7 +162,7 @@ namespace Fensanix.Foundation.SlimScreen.Wwf.Activities
                 return false;
             }
 
-            Message     prototype   = GetMesagePrototype();
+            Message     prototype   = GetMessagePrototype();
 
             if (prototype == null)
             {
@@ -201,14 +201,14 @@ namespace Fensanix.Foundation.SlimScreen.Wwf.Activities
             }
         }
 
-        private Message GetMesagePrototype()
+        private Message GetMessagePrototype()
         {
-            s_log.Debug("GetMesagePrototype -- Start");
+            s_log.Debug("GetMessagePrototype -- Start");
             Type        screenType  = ScreenType;
 
             if (screenType == null)
             {
-                s_log.Debug("GetMesagePrototype -- No screen type set, nothing to do -- Done");
+                s_log.Debug("GetMessagePrototype -- No screen type set, nothing to do -- Done");
                 return null;
             }
 
@@ -216,19 +216,19 @@ namespace Fensanix.Foundation.SlimScreen.Wwf.Activities
 
             if (methodName == null)
             {
-                s_log.Debug("GetMesagePrototype -- No method name set, nothing to do -- Done");
+                s_log.Debug("GetMessagePrototype -- No method name set, nothing to do -- Done");
                 return null;
             }
 
-            Collection<PropertyInfo>    plugs       = ReflectionHelper.GetPropertiesWithAttribute(screenType, typeof(ScreenReplyInterfaceAttribute));
+            Collection<PropertyInfo>    replyInterfaceProperties       = ReflectionHelper.GetPropertiesWithAttribute(screenType, typeof(ScreenReplyInterfaceAttribute));
 
-            if (plugs.Count == 0)
+            if (replyInterfaceProperties.Count == 0)
             {
-                s_log.DebugFormat("GetMesagePrototype -- Found no reply interface for type {0} -- Done", screenType.FullName);
+                s_log.DebugFormat("GetMessagePrototype -- Found no reply interface for type {0} -- Done", screenType.FullName);
                 return null;
             }
 
-            Type        replyInterface  = plugs[0].PropertyType;
+            Type        replyInterface  = replyInterfaceProperties[0].PropertyType;
             Message     message         = null;
 
             try
@@ -237,11 +237,11 @@ namespace Fensanix.Foundation.SlimScreen.Wwf.Activities
             }
             catch (Exception ex)
             {
-                s_log.Debug("GetMesagePrototype -- Failed to create message prototype -- Message.FromInterfaceMethod threw an exception: ", ex);
+                s_log.Debug("GetMessagePrototype -- Failed to create message prototype -- Message.FromInterfaceMethod threw an exception: ", ex);
                 return null;
             }
 
-            s_log.DebugFormat("GetMesagePrototype -- Done");
+            s_log.DebugFormat("GetMessagePrototype -- Done");
             return message;
         }
 

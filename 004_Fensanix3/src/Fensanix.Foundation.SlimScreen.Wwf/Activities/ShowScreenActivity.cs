@@ -200,9 +200,7 @@ namespace Fensanix.Foundation.SlimScreen.Wwf.Activities
 
             // Prepare parameters
             List<Parameter> screenParameters = new List<Parameter>();
-            WorkflowParameterBindingCollection bindings = ParameterBindings;
-
-            foreach (WorkflowParameterBinding binding in bindings) {
+            foreach (WorkflowParameterBinding binding in ParameterBindings) {
                 object value = null;
 
                 if (binding.IsBindingSet(WorkflowParameterBinding.ValueProperty)) {
