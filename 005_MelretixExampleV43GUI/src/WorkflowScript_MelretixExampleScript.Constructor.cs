@@ -21,7 +21,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
     {
         #region current
         /// <summary>Required implementation. Appropriate value from Parameter is returned</summary>
-        private System.Globalization.CultureInfo current_DefaultCultureInfo
+        private System.Globalization.CultureInfo currentDefaultCultureInfo
         {
             get { return DefaultCultureInfo.Get(); }
         }

@@ -71,9 +71,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
 
             session.ShowScreen(typeof(IDecisionScreen), DefaultCultureInfo.Get(), WorkflowInstanceBase.BuildParamCollection("TitleKey", "Update database", "MessageKey", "Do you want to update the database?"));
             message = this.WaitForMessage();
-            var btnYes = message.Name.EndsWith(".Yes");
-
-            if (btnYes)
+            if (message.Name.EndsWith(".Yes"))
             {
                 sboProvider.InvokeMethodWithDbConnection<object>(true, false, null, null, (conn, parameters) =>
                 {
@@ -103,12 +101,11 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
 
             session.ShowScreen(typeof(IDecisionScreen), DefaultCultureInfo.Get(), WorkflowInstanceBase.BuildParamCollection("TitleKey", "MELRETIX_MSG_TITLE_CALL_METHOD", "MessageKey", "MELRETIX_MSG_QUESTION_CALL_METHOD"));
             message = this.WaitForMessage();
-            var btnYes2 = message.Name.EndsWith(".Yes");
-            if (btnYes2)
+            if (message.Name.EndsWith(".Yes"))
             {
                 sboProvider.InvokeMethodWithDbConnection<object>(true, false, null, null, (conn, parameters) =>
                 {
-                    var provider = new CaldaToExample.Providers.MelretixGeneralProvider(conn as PmxDbConnection);
+                    var provider = new CaldaToExample.Providers.MelretixGeneralProvider(conn);
                     provider.TestMethod(1);
                     return null;
                 });
@@ -159,9 +156,9 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
                 sscc = null;
                 string supplierPalletNumber = null;
 
-                int SSCC = sboProvider.InvokeMethodWithDbConnection<int>(false, false, null, null, (conn, parameters) =>
+                int luid = sboProvider.InvokeMethodWithDbConnection<int>(false, false, null, null, (conn, parameters) =>
                 {
-                    var provider = new PmxLogisticUnitIDProvider(conn as PmxDbConnection);
+                    var provider = new PmxLogisticUnitIDProvider(conn);
 
                     int newLogisticUnit = -1;
                     if (string.IsNullOrEmpty(sscc))
@@ -264,7 +261,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
                 {
                     sql = BuildQuery.GetCodeNameDockOrderByName(null, null, true, pmxWarehouseInfo.PmxWarehouseCode, deviceInstanceId);
 
-                    DataSet ds2 = sboProvider.RunView(false, null, null, sql);
+                    DataSet dsDock = sboProvider.RunView(false, null, null, sql);
 
                     session.ShowScreen(typeof(IShowMessageMelretixScreen), DefaultCultureInfo.Get(), WorkflowInstanceBase.BuildParamCollection("MessageKey", "Test for MELRETIX", "ShowButton", true));
                     WaitForMessage();
@@ -289,17 +286,17 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
         private static int ExecuteGenerateLuid(PmxDbConnection conn, object[] parameters)
         {
             var pmxLogisticUnitProvider = new PmxLogisticUnitIDProvider(conn);
-            var newLuid = parameters[0] as string;
+            var existingSscc = parameters[0] as string;
             var supplierPalletNumber = parameters[1] as string;
 
             int luidToPrintLabel = -1;
-            if (String.IsNullOrEmpty(newLuid))
+            if (String.IsNullOrEmpty(existingSscc))
             {
                 luidToPrintLabel = pmxLogisticUnitProvider.GenerateNewLogisticUnit(supplierPalletNumber);
             }
             else
             {
-                luidToPrintLabel = pmxLogisticUnitProvider.NewLogisticUnitID(newLuid, supplierPalletNumber);
+                luidToPrintLabel = pmxLogisticUnitProvider.NewLogisticUnitID(existingSscc, supplierPalletNumber);
             }
 
             return luidToPrintLabel;
@@ -360,7 +357,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
             {
                 var builder = dbTool.GetQueryBuilder();
 
-                var columnNameUserTable = "OUSR_WALO";
+                var userTableAlias = "OUSR_WALO";
 
                 builder.Append(" \r\n SELECT ");
 
@@ -490,12 +487,12 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
 
                     builder.Append(" LEFT JOIN ");
                     builder.Append(SqlCommandHelper.EscapeTableName("OUSR"));
-                    builder.AppendFormat(" AS {0} ", SqlCommandHelper.EscapeTableName(columnNameUserTable));
+                    builder.AppendFormat(" AS {0} ", SqlCommandHelper.EscapeTableName(userTableAlias));
 
                     builder.Append(" ON ");
                     SqlCommandHelper.AddTableColumnName(builder, "PMX_WALO", "UserSign");
                     builder.Append(" = ");
-                    SqlCommandHelper.AddTableColumnName(builder, columnNameUserTable, "INTERNAL_K");
+                    SqlCommandHelper.AddTableColumnName(builder, userTableAlias, "INTERNAL_K");
                 }
 
 
@@ -559,7 +556,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
                     SqlCommandHelper.AddTableColumnName(builder, "PMX_WALO", "UserSign");
                     builder.Append(" IS NULL ");
                     builder.Append(" OR ");
-                    SqlCommandHelper.AddTableColumnName(builder, columnNameUserTable, "USER_CODE");
+                    SqlCommandHelper.AddTableColumnName(builder, userTableAlias, "USER_CODE");
                     builder.Append(" = ");
                     builder.Append(SqlCommandHelper.FormatAndEscapeColumnValue(userName, CultureInfo.InvariantCulture));
                     builder.Append(") ");

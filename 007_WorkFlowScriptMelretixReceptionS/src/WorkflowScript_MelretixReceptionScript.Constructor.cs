@@ -28,7 +28,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
         public ReadOnlyBinder<PmxOseCompany> PmxOseCompany;
         public ReadOnlyBinder<bool> CrossDocking;
 
-        private CultureInfo current_DefaultCultureInfo { get { return DefaultCultureInfo.Get(); } }
+        private CultureInfo currentDefaultCultureInfo { get { return DefaultCultureInfo.Get(); } }
         private PmxOseCompany currentPmxOseCompany { get { return PmxOseCompany.Get(); } }
 
         #endregion
