@@ -29,7 +29,6 @@ using Fensanix.Sbo.Logex.Data.BusinessObjects;
 using Fensanix.Sbo.Logex.Data.DataObjects;
 using Fensanix.Sbo.Logex.Data.Providers;
 
-//Fensanix.Sbo.Logex.WorkflowScripts.WorkflowScript_MelretixReceptionScript
 namespace Fensanix.Sbo.Logex.WorkflowScripts
 {
     public partial class WorkflowScript_MelretixReceptionScript : WorkflowInstanceScriptBase
@@ -146,9 +145,8 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
 
                               if (crossDockingPickListType != null)
                               {
-                                  int pickListDocEntry = waveMovementResult.PickListDocEntry;
                                   PmxParameterValueProvider parValProvider = new PmxParameterValueProvider(conn.SboConnection);
-                                  parValProvider.SetPickListTypeValue(pickListDocEntry, crossDockingPickListType.ValueCode, crossDockingPickListType.ValueDescription, true);
+                                  parValProvider.SetPickListTypeValue(waveMovementResult.PickListDocEntry, crossDockingPickListType.ValueCode, crossDockingPickListType.ValueDescription, true);
                               }
                               WaveHeaderProvider waveHeaderProvider = new WaveHeaderProvider(conn);
                               WaveHeader wave = waveHeaderProvider.GetWave(waveMovementResult.WaveKey);
@@ -214,43 +212,41 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
 
         private bool IsHana(ISboProviderService sboProviderService)
         {
-            bool result = sboProviderService.InvokeMethodWithDbConnection<bool>(
+            return sboProviderService.InvokeMethodWithDbConnection<bool>(
                 delegate(PmxDbConnection conn, object[] parameters)
                 {
                     return conn.DbTool.DbServerType == Fensanix.Foundation.Data.DbClient.DbServerType.HANA;
                 }, null);
-
-            return result;
         }
 
         private List<string> ExtractStringValuesFromPipes(string cellValue)
         {
-            List<string> NoItemOfDocument = new List<string>();
-            string[] items = cellValue.ToString().Split(new Char[] {'|'});
+            List<string> values = new List<string>();
+            string[] items = cellValue.Split(new Char[] {'|'});
             if (!String.IsNullOrEmpty(items[0]))
             {
                 foreach (string myItem in items)
                 {
-                    NoItemOfDocument.Add(myItem);
+                    values.Add(myItem);
                 }
             }
 
-            return NoItemOfDocument;
+            return values;
         }
 
         private List<DateTime?> ExtractDateTimeValuesFromPipes(string cellValue)
         {
-            List<DateTime?> NoItemOfDocument = new List<DateTime?>();
+            List<DateTime?> values = new List<DateTime?>();
             string[] items = cellValue.Split(new Char[] { '|' });
             if (!String.IsNullOrEmpty(items[0]))
             {
                 foreach (string myItem in items)
                 {
-                    NoItemOfDocument.Add(DateTime.ParseExact(myItem, "yyyyMMdd", System.Globalization.CultureInfo.CurrentUICulture));
+                    values.Add(DateTime.ParseExact(myItem, "yyyyMMdd", System.Globalization.CultureInfo.CurrentUICulture));
                 }
             }
 
-            return NoItemOfDocument;
+            return values;
         }
 
         /// <summary>
@@ -284,11 +280,11 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
             string separator = "";
             for (int j = 0; j < listOfTransactionalPackagingTypes.Count; j++)
             {
-                double item = tempQuantity / listOfTransactionalPackagingTypes[j].QuantityPerPack;
-                item = Math.Floor(item);
-                transactionalPackTypesText.AppendFormat("{0}{1} {2}",separator, item.ToString(), listOfTransactionalPackagingTypes[j].PackagingTypeName);
+                double packCount = tempQuantity / listOfTransactionalPackagingTypes[j].QuantityPerPack;
+                packCount = Math.Floor(packCount);
+                transactionalPackTypesText.AppendFormat("{0}{1} {2}",separator, packCount.ToString(), listOfTransactionalPackagingTypes[j].PackagingTypeName);
 
-                tempQuantity = tempQuantity - item * listOfTransactionalPackagingTypes[j].QuantityPerPack;
+                tempQuantity = tempQuantity - packCount * listOfTransactionalPackagingTypes[j].QuantityPerPack;
                 separator = ", ";
             }
             return transactionalPackTypesText.ToString();

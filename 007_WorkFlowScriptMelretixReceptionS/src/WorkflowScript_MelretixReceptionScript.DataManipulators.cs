@@ -23,7 +23,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
         {
             public const string SEPARATOR = ", ";
 
-            public const int MIMIMUM_NUMBER_OF_CHARACTERS_FOR_REASON = 10;
+            public const int MINIMUM_NUMBER_OF_CHARACTERS_FOR_REASON = 10;
         }
 
         public object P_3_ExecuteDataManipulator(PmxDbConnection conn, object[] parameters)
@@ -59,7 +59,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
             return null;
         }
 
-        public int P_10_ExecuteDataManipulator(PmxDbConnection conn, object[] parameters2)
+        public int P_10_ExecuteDataManipulator(PmxDbConnection conn, object[] parameters)
         {
             var provider = new PmxPrintReportProvider(conn);
             return provider.PrintReportsForEventWithParametersCollection(PmxPrintReportEventType.GoodsReceiptLogisticUnitsCreated, this.currentDockCode, this.deviceID, this.listOfListOfParameters, false, ref this.askReprint);
@@ -197,12 +197,12 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
                                         info.QuantityUom2 = Math.Max(line.QuantityUom2.Value, quantityUom2.Value);
                                     }
 
-                                    var createnewLogUnit = !processedLogUnitIdentKeys.Contains(logUnitKey);
+                                    var createNewLogUnit = !processedLogUnitIdentKeys.Contains(logUnitKey);
 
-                                    if (createnewLogUnit)
+                                    if (createNewLogUnit)
                                         processedLogUnitIdentKeys.Add(logUnitKey);
 
-                                    pickListProvider.PickItem(info, pickListDocEntry, info.LogisticUnitIdentKey, this.dockCode, null, createnewLogUnit, false, null, false, null, false);
+                                    pickListProvider.PickItem(info, pickListDocEntry, info.LogisticUnitIdentKey, this.dockCode, null, createNewLogUnit, false, null, false, null, false);
                                     row["Quantity"] = 0.0;
                                 }
                             }

@@ -30,15 +30,13 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
         static Fensanix.Sbo.Logex.Data.DataObjects.GeneratedBestBeforeDateReception ExecuteGenerateBBDForReception(Fensanix.Foundation.Data.Sbo.PmxDbConnection conn, object[] parameters)
         {
             Fensanix.Sbo.Logex.Data.Providers.PmxGeneralProvider provider = new Fensanix.Sbo.Logex.Data.Providers.PmxGeneralProvider(conn);
-            var generatedBBDForReception = provider.GenerateBestBeforeDateForReception((string)parameters[0]);
-            return generatedBBDForReception;
+            return provider.GenerateBestBeforeDateForReception((string)parameters[0]);
         }
         
         static Fensanix.Sbo.Logex.Data.DataObjects.PmxBusinessPartnerInfo ExecuteGetBusinessPartnerInfo(Fensanix.Foundation.Data.Sbo.PmxDbConnection conn, object[] parameters)
         {
             Fensanix.Sbo.Logex.Data.Providers.PmxBusinessPartnerProvider provider = new Fensanix.Sbo.Logex.Data.Providers.PmxBusinessPartnerProvider((Fensanix.Foundation.Data.Sbo.SboConnection)conn);
-            var businessPartnerInfo = provider.GetBusinessPartnerInfo((string)parameters[0]);
-            return businessPartnerInfo;
+            return provider.GetBusinessPartnerInfo((string)parameters[0]);
         }
         
         internal static partial class BuildQuery

@@ -225,93 +225,93 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
                     );
                 }
 
-                var queryConcateneator = "\r\n WHERE ";
+                var queryConcatenator = "\r\n WHERE ";
 
                 if (!String.IsNullOrEmpty(vendorCode))
                 {
-                    builder.Append(queryConcateneator);
+                    builder.Append(queryConcatenator);
                     builder.Append(SqlCommandHelper.EscapeColumnName("OITM") + "." + SqlCommandHelper.EscapeColumnName("CardCode"));
                     builder.Append(" = ");
                     builder.Append(SqlCommandHelper.FormatAndEscapeColumnValue(vendorCode, System.Globalization.CultureInfo.InvariantCulture));
-                    queryConcateneator = "\r\n AND ";
+                    queryConcatenator = "\r\n AND ";
                 }
 
                 if (!String.IsNullOrEmpty(gtin))
                 {
-                    builder.Append(queryConcateneator);
+                    builder.Append(queryConcatenator);
                     builder.AddWhereClauseSearchForBarcodePackagingType(gtin);
-                    queryConcateneator = "\r\n AND ";
+                    queryConcatenator = "\r\n AND ";
                 }
 
                 if (purchaseDocRef != null)
                 {
-                    builder.Append(queryConcateneator);
+                    builder.Append(queryConcatenator);
                     builder.Append(SqlCommandHelper.EscapeColumnName(purDocTable) + "." + SqlCommandHelper.EscapeColumnName("DocEntry"));
                     builder.Append(" = ");
                     builder.Append(SqlCommandHelper.FormatAndEscapeColumnValue(purchaseDocRef.DocEntry, System.Globalization.CultureInfo.InvariantCulture));
-                    queryConcateneator = "\r\n AND ";
+                    queryConcatenator = "\r\n AND ";
 
-                    builder.Append(queryConcateneator);
+                    builder.Append(queryConcatenator);
                     builder.Append(SqlCommandHelper.EscapeColumnName(purLinesTable) + "." + SqlCommandHelper.EscapeColumnName("LineStatus"));
                     builder.Append(" = ");
                     builder.Append(SqlCommandHelper.FormatAndEscapeColumnValue("O", System.Globalization.CultureInfo.InvariantCulture));
-                    queryConcateneator = "\r\n AND ";
+                    queryConcatenator = "\r\n AND ";
 
                     if (purchaseDocRef.DocType == "18")
                     {
-                        builder.Append(queryConcateneator);
+                        builder.Append(queryConcatenator);
                         builder.Append(SqlCommandHelper.EscapeColumnName(purLinesTable) + "." + SqlCommandHelper.EscapeColumnName("InvntSttus"));
                         builder.Append(" = ");
                         builder.Append(SqlCommandHelper.FormatAndEscapeColumnValue("O", System.Globalization.CultureInfo.InvariantCulture));
-                        queryConcateneator = "\r\n AND ";
+                        queryConcatenator = "\r\n AND ";
                     }
                 }
 
                 if (containerDocEntry != null)
                 {
-                    builder.Append(queryConcateneator);
+                    builder.Append(queryConcatenator);
                     builder.Append(SqlCommandHelper.EscapeColumnName(purLinesTable) + "." + SqlCommandHelper.EscapeColumnName("LineStatus"));
                     builder.Append(" = ");
                     builder.Append(SqlCommandHelper.FormatAndEscapeColumnValue("O", System.Globalization.CultureInfo.InvariantCulture));
-                    queryConcateneator = "\r\n AND ";
+                    queryConcatenator = "\r\n AND ";
 
 
-                    builder.Append(queryConcateneator);
+                    builder.Append(queryConcatenator);
                     builder.Append(SqlCommandHelper.EscapeColumnName("TORDENIA_COLI") + "."
                         + SqlCommandHelper.EscapeColumnName("DocEntry"));
                     builder.Append(" = ");
                     builder.Append(SqlCommandHelper.FormatAndEscapeColumnValue(containerDocEntry.Value, System.Globalization.CultureInfo.InvariantCulture));
-                    queryConcateneator = "\r\n AND ";
+                    queryConcatenator = "\r\n AND ";
                 }
 
-                builder.Append(queryConcateneator);
+                builder.Append(queryConcatenator);
                 builder.Append(SqlCommandHelper.EscapeColumnName("OITM") + "." + SqlCommandHelper.EscapeColumnName("InvntItem"));
                 builder.Append(" = ");
                 builder.Append(SqlCommandHelper.FormatAndEscapeColumnValue("Y", System.Globalization.CultureInfo.InvariantCulture));
-                queryConcateneator = "\r\n AND ";
+                queryConcatenator = "\r\n AND ";
 
                 switch (packagingUnit)
                 {
                     case PackagingUnit.ReceiveOrPurchase:
-                        builder.Append(queryConcateneator);
+                        builder.Append(queryConcatenator);
                         builder.Append(builder.AsIdentifier("OITM", "PrchseItem"));
                         builder.Append(" = ");
                         builder.Append(SqlCommandHelper.FormatAndEscapeColumnValue("Y", System.Globalization.CultureInfo.InvariantCulture));
-                        queryConcateneator = "\r\n AND ";
+                        queryConcatenator = "\r\n AND ";
                         break;
                     case PackagingUnit.Sell:
-                        builder.Append(queryConcateneator);
+                        builder.Append(queryConcatenator);
                         builder.Append(builder.AsIdentifier("OITM", "SellItem"));
                         builder.Append(" = ");
                         builder.Append(SqlCommandHelper.FormatAndEscapeColumnValue("Y", System.Globalization.CultureInfo.InvariantCulture));
-                        queryConcateneator = "\r\n AND ";
+                        queryConcatenator = "\r\n AND ";
                         break;
                     default:
-                        builder.Append(queryConcateneator);
+                        builder.Append(queryConcatenator);
                         builder.Append(builder.AsIdentifier("OITM", "InvntItem"));
                         builder.Append(" = ");
                         builder.Append(SqlCommandHelper.FormatAndEscapeColumnValue("Y", System.Globalization.CultureInfo.InvariantCulture));
-                        queryConcateneator = "\r\n AND ";
+                        queryConcatenator = "\r\n AND ";
                         break;
                 }
 
@@ -325,7 +325,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
                     builder.AppendFormat(
                         "\r\n AND {0} = {1}",
                         SqlCommandHelper.EscapeTableColumnName("POR1", "BaseType"),
-                        SqlCommandHelper.FormatAndEscapeColumnValue("17", System.Globalization.CultureInfo.InvariantCulture)
+                        SqlCommandHelper.FormatAndEscapeColumnValue(((int)SboObjectType.OrdersOfSales).ToString(System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture)
                     );
                 }
                 builder.Append("\r\n ORDER BY ");

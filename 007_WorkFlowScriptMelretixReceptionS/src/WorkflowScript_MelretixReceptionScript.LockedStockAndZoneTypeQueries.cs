@@ -39,7 +39,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
                 sb.AppendFormat(", {0}", SqlCommandHelper.EscapeTableColumnName("PMX_INLD", "LogUnitIdentKey"));
                 sb.AppendFormat(", {0}", SqlCommandHelper.EscapeTableColumnName("PMX_INLD", "QualityStatusCode"));
                 sb.AppendFormat("\r\n FROM {0}", SqlCommandHelper.EscapeTableName("PMX_INLD"));
-                sb.AppendFormat("\r\n WHERE ( {0} = {1}", SqlCommandHelper.EscapeTableColumnName("PMX_INLD", "BaseType"), SqlCommandHelper.FormatAndEscapeColumnValue("17", dbCulture));
+                sb.AppendFormat("\r\n WHERE ( {0} = {1}", SqlCommandHelper.EscapeTableColumnName("PMX_INLD", "BaseType"), SqlCommandHelper.FormatAndEscapeColumnValue(((int)Fensanix.Foundation.Data.Sbo.SboObjectType.OrdersOfSales).ToString(CultureInfo.InvariantCulture), dbCulture));
                 sb.AppendFormat(" AND {0} = {1} )", SqlCommandHelper.EscapeTableColumnName("PMX_INLD", "BaseEntry"), SqlCommandHelper.FormatAndEscapeColumnValue(salesOrderDocEntry, dbCulture));
                 sb.AppendFormat(" OR ( {0} = {1}", SqlCommandHelper.EscapeTableColumnName("PMX_INLD", "BaseType"), SqlCommandHelper.FormatAndEscapeColumnValue("PMX_PLHE", dbCulture));
                 sb.AppendFormat(" AND {0} = {1}", SqlCommandHelper.EscapeTableColumnName("PMX_INLD", "BaseEntry"), SqlCommandHelper.FormatAndEscapeColumnValue(pickListDocEntry, dbCulture));

@@ -126,7 +126,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts {
                 if (crossDocking) {
                     query.AppendFormat(" AND {0} = {1}",
                         SqlCommandHelper.EscapeTableColumnName("POR1", "BaseType"),
-                        SqlCommandHelper.FormatAndEscapeColumnValue("17", CultureInfo.InvariantCulture));
+                        SqlCommandHelper.FormatAndEscapeColumnValue(((int)Fensanix.Foundation.Data.Sbo.SboObjectType.OrdersOfSales).ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture));
                 } else if (includeReserveInvoices) {
                     query.AppendFormat("\r\n UNION ALL SELECT DISTINCT {0}",
                         SqlCommandHelper.EscapeTableColumnNameWithAlias("OPCH", "ObjType", PurchaseOrderDataSet.Columns.DOC_OBJ_TYPE.Name));

@@ -9,7 +9,7 @@ using Fensanix.Sbo.Logex.Data.DataObjects;
 namespace Fensanix.Sbo.Logex.WorkflowScripts
 {
     /// <summary>
-    /// The state of the goods reception that the pieces of the script read and write (the flow that fills it is not part of the pieces).
+    /// The state of the goods reception that the script's methods read and write (the flow that fills it is not part of this project).
     /// </summary>
     public partial class WorkflowScript_MelretixReceptionScript : WorkflowInstanceScriptBase
     {
@@ -60,7 +60,7 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
         #region Private methods
 
         /// <summary>
-        /// The mark mode for selecting the batches of a cross-docking pick list: the WMS's default, automatic (the pieces hold no setting for it).
+        /// The mark mode for selecting the batches of a cross-docking pick list: the WMS's default, automatic (the script holds no setting for it).
         /// </summary>
         private KnownDocumentMarkModes GetSelBatchNumberMarkMode()
         {

@@ -208,9 +208,9 @@ namespace Fensanix.Sbo.Logex.WorkflowScripts
 
                 sql.AppendFormat("\r\n WHERE {0} = {1}", SqlCommandHelper.EscapeTableColumnName("PMX_INVT", "StorLocCode"), SqlCommandHelper.FormatAndEscapeColumnValue(currentDockCode, dbCulture));
 
-                sql.AppendFormat(" AND {0} = {1}", SqlCommandHelper.EscapeTableColumnName("PMX_INVD", "TransType"), SqlCommandHelper.FormatAndEscapeColumnValue("20", dbCulture));
+                sql.AppendFormat(" AND {0} = {1}", SqlCommandHelper.EscapeTableColumnName("PMX_INVD", "TransType"), SqlCommandHelper.FormatAndEscapeColumnValue(((int)SboObjectType.PurchaseDeliveryNotes).ToString(CultureInfo.InvariantCulture), dbCulture));
                 sql.AppendFormat(" AND {0} = {1}", SqlCommandHelper.EscapeTableColumnName("PMX_INVD", "BaseType"), SqlCommandHelper.FormatAndEscapeColumnValue("22", dbCulture));
-                sql.AppendFormat(" AND {0} = {1}", SqlCommandHelper.EscapeTableColumnName("POR1", "BaseType"), SqlCommandHelper.FormatAndEscapeColumnValue(17, dbCulture));
+                sql.AppendFormat(" AND {0} = {1}", SqlCommandHelper.EscapeTableColumnName("POR1", "BaseType"), SqlCommandHelper.FormatAndEscapeColumnValue((int)SboObjectType.OrdersOfSales, dbCulture));
 
                 sql.AppendFormat(" AND {0} = {1}", SqlCommandHelper.EscapeTableColumnName("ORDR", "DocStatus"), SqlCommandHelper.FormatAndEscapeColumnValue("O", dbCulture));
                 sql.AppendFormat(" AND {0} IS NULL", SqlCommandHelper.EscapeTableColumnName("PMX_PLPL", "DocEntry"));
