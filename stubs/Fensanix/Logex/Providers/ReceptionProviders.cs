@@ -104,11 +104,11 @@ namespace Fensanix.Sbo.Logex.Data.Providers
                         baseType ?? "20", baseEntry ?? docEntry, item.PurchaseDocumentLineNum, item.ItemCode, itri, dockCode, luid, item.Quantity);
                     if (baseEntry != null && item.PurchaseDocumentLineNum != null)
                     {
-                        string lines = baseType == "18" ? "PCH1" : "POR1";
-                        Connection.ExecuteNonQuery("UPDATE " + lines + " SET OpenInvQty = OpenInvQty - @p2 * IFNULL(NumPerMsr, 1), OpenCreQty = OpenCreQty - @p2, LineStatus = CASE WHEN OpenCreQty - @p2 <= 0 THEN 'C' ELSE LineStatus END WHERE DocEntry = @p0 AND LineNum = @p1",
+                        string lineTable = baseType == "18" ? "PCH1" : "POR1";
+                        Connection.ExecuteNonQuery("UPDATE " + lineTable + " SET OpenInvQty = OpenInvQty - @p2 * IFNULL(NumPerMsr, 1), OpenCreQty = OpenCreQty - @p2, LineStatus = CASE WHEN OpenCreQty - @p2 <= 0 THEN 'C' ELSE LineStatus END WHERE DocEntry = @p0 AND LineNum = @p1",
                             baseEntry, item.PurchaseDocumentLineNum, item.Quantity);
                         Connection.ExecuteNonQuery("INSERT INTO PMX_INLD (BaseType, BaseEntry, BaseLine, ItemCode, ItemTransactionalInfoKey, Quantity, StorLocCode, LogUnitIdentKey, QualityStatusCode) " +
-                            "SELECT '17', BaseEntry, BaseLine, @p2, @p3, @p4, @p5, @p6, 'RELEASED' FROM " + lines + " WHERE DocEntry = @p0 AND LineNum = @p1 AND BaseType = 17",
+                            "SELECT '17', BaseEntry, BaseLine, @p2, @p3, @p4, @p5, @p6, 'RELEASED' FROM " + lineTable + " WHERE DocEntry = @p0 AND LineNum = @p1 AND BaseType = 17",
                             baseEntry, item.PurchaseDocumentLineNum, item.ItemCode, itri, item.Quantity, dockCode, luid);
                     }
                 }

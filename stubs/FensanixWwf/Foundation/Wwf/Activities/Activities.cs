@@ -131,8 +131,8 @@ namespace Fensanix.Foundation.Wwf.Activities
 
         private WorkflowParameterBinding GetBinding(object component)
         {
-            PropertyInfo bindings = component.GetType().GetProperty("ParameterBindings");
-            return ((WorkflowParameterBindingCollection)bindings.GetValue(component, null))[Name];
+            PropertyInfo bindingsProperty = component.GetType().GetProperty("ParameterBindings");
+            return ((WorkflowParameterBindingCollection)bindingsProperty.GetValue(component, null))[Name];
         }
     }
 }
