@@ -1,4 +1,4 @@
-// Stand-in for a WWF workflow of the Slim server (the project has none): one short example made of 004's activities.
+// Stand-in for a WWF workflow of the Slim server (the project has none): one short example made of the Slim session service's activities.
 using System.Workflow.Activities;
 using System.Workflow.ComponentModel;
 using CaldaTo.Screens.Interfaces;

@@ -1,4 +1,4 @@
-// Stand-in for the Slim server's hosting of 004's WWF session service: one device session with the example workflow.
+// Stand-in for the Slim server's hosting of the WWF Slim session service: one device session with the example workflow.
 using System;
 using System.Reflection;
 using System.Threading;

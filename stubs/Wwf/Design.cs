@@ -1,4 +1,4 @@
-// Stand-in for WWF 3's designer support (System.Workflow.ComponentModel.Design): the base types that 004's designers use.
+// Stand-in for WWF 3's designer support (System.Workflow.ComponentModel.Design): the base types that the Slim session service's designers use.
 using System.Collections;
 using System.ComponentModel;
 using System.ComponentModel.Design;

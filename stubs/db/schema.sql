@@ -53,7 +53,7 @@ CREATE TABLE PMX_ITPT (ItriKey INTEGER, PackagingTypeCode TEXT, Quantity REAL);
 CREATE TABLE PMX_COHE (DocEntry INTEGER PRIMARY KEY, ContainerCode TEXT, ContainerDescription TEXT, EstimatedDateOfArrival TEXT, ContainerType TEXT, ContainerStatus TEXT);
 CREATE TABLE PMX_COLI (DocEntry INTEGER, BaseType TEXT, BaseEntry INTEGER, BaseLine INTEGER);
 
--- The goods reception (007): purchase documents, sales orders, stock and its locks, locations and zone types, reasons,
+-- The goods reception: purchase documents, sales orders, stock and its locks, locations and zone types, reasons,
 -- pick list proposals, pick lists, waves, move orders and print jobs, as the reception's SQL and its stand-ins use them.
 ALTER TABLE OCRD ADD COLUMN U_PMX_ESPN TEXT;
 ALTER TABLE OCRD ADD COLUMN U_PMX_ALSR TEXT;

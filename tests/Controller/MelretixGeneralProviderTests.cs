@@ -21,7 +21,7 @@ namespace Enterprise.Tests.Controller
             log4net.Config.BasicConfigurator.Configure(log4net.LogManager.GetRepository(typeof(MelretixGeneralProvider).Assembly), m_log);
         }
 
-        /// <summary>Registers the controller as the example workflow (006) does.</summary>
+        /// <summary>Registers the controller as the example workflow does.</summary>
         private static SboConnection Register()
         {
             var conn = TestDatabase.Create();

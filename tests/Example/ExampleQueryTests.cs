@@ -10,7 +10,7 @@ using Query = Fensanix.Sbo.Logex.WorkflowScripts.WorkflowScript_MelretixExampleS
 
 namespace Enterprise.Tests.Example
 {
-    /// <summary>The example's query builders (005 + 006), run on the stand-in database.</summary>
+    /// <summary>The example's query builders, run on the stand-in database.</summary>
     public class ExampleQueryTests
     {
         private static string[] Column(SboConnection conn, string sql, string column)

@@ -10,7 +10,7 @@ using Query = Fensanix.Sbo.Logex.WorkflowScripts.WorkflowScript_MelretixReceptio
 
 namespace Enterprise.Tests.Reception
 {
-    /// <summary>The reception's query builders (007), run on the stand-in database with rows that each filter and branch keeps or drops.</summary>
+    /// <summary>The reception's query builders, run on the stand-in database with rows that each filter and branch keeps or drops.</summary>
     public class ReceptionQueryTests
     {
         private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;

@@ -18,7 +18,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Wwf
 {
-    /// <summary>004's Slim session service on WWF.</summary>
+    /// <summary>The Slim session service on WWF.</summary>
     public class SlimScreenServiceTests
     {
         /// <summary>Shows a screen (Key bound, Count not), receives the reply, hands its item to a second screen, then shows the device.</summary>
