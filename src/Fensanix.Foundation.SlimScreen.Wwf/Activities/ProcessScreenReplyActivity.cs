@@ -220,7 +220,7 @@ namespace Fensanix.Foundation.SlimScreen.Wwf.Activities
                 return null;
             }
 
-            Collection<PropertyInfo>    replyInterfaceProperties       = ReflectionHelper.GetPropertiesWithAttribute(screenType, typeof(ScreenReplyInterfaceAttribute));
+            Collection<PropertyInfo>    replyInterfaceProperties = ReflectionHelper.GetPropertiesWithAttribute(screenType, typeof(ScreenReplyInterfaceAttribute));
 
             if (replyInterfaceProperties.Count == 0)
             {
